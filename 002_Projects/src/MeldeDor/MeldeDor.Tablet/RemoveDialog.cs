@@ -1,0 +1,52 @@
+using System;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Android.App;
+using TeldaNor.MeldeDor.Library.Android.Objects;
+using TeldaNor.MeldeDor.Library.Android;
+
+namespace TeldaNor.MeldeDor.Tablet
+{
+    class RemoveDialog : Dialog
+    {
+        Context context;
+        public DrawerAdapter draweradpt;
+        public Job CurrentJob;
+        EditText inManagerPWD;
+
+        public RemoveDialog(Context c) : base(c)
+        {
+            context = c;
+            InitializeComponent();
+        }
+
+        void InitializeComponent()
+        {
+            LayoutInflater inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
+            View v = inflater.Inflate(Resource.Layout.remove_dialog, null);
+
+            AddContentView(v, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.FillParent));
+            this.SetCanceledOnTouchOutside(false);
+            this.CancelEvent +=  ChoiceDialog_Cancel;
+
+            inManagerPWD = (EditText)v.FindViewById(Resource.Id.txManagerPWD);
+        }
+
+        private void btOK_Click(object sender, EventArgs e)
+        {
+            this.Dismiss();
+            Dispose();
+        }
+
+        void btCancel_Click(object sender, EventArgs e)
+        {
+            this.Dismiss();
+        }
+
+        void ChoiceDialog_Cancel(object sender, EventArgs e)
+        {
+            Dispose();
+        }
+    }
+}
