@@ -56,6 +56,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		protected override void OnCreate(Bundle bundle)
 		{
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+			Java.Lang.Thread.DefaultUncaughtExceptionHandler = new ErrorReport(this);
 			
 			base.OnCreate (bundle);
 
@@ -1035,7 +1036,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			CurrentJob.ApplyGratuity = false;
 			CurrentJob.ApplyNoTax = false;
 			CurrentJob.ReopenCount = 0;
-			CurrentJob.JobStatus = Job.JobStatusValue.NEW.ToString();
+			CurrentJob.JobStatus = Job.JobStatusValue.A.ToString();
 			
 			string TicketID = CreateTicket ();
 			
@@ -1064,14 +1065,14 @@ namespace TeldaNor.MeldeDor.Tablet
 		void lbOrderType_Click(object sender, EventArgs e) {
 			Order.OrderTypeValue ordertaketype = (Order.OrderTypeValue) AppDomain.CurrentDomain.GetData(Current.ORDERTYPE);
 			
-			if (ordertaketype == Order.OrderTypeValue.DINE_IN) {
-				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.TOGO);
+			if (ordertaketype == Order.OrderTypeValue.DineIn) {
+				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.TogoWaiting);
 				lbOrderType.Text = "Togo";
-			} else if (ordertaketype == Order.OrderTypeValue.TOGO) {
-				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DONTMAKE);
+			} else if (ordertaketype == Order.OrderTypeValue.TogoWaiting) {
+				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DontMake);
 				lbOrderType.Text = "Don't Make";
 			} else {
-				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DINE_IN);
+				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DineIn);
 				lbOrderType.Text = "DineIn";
 			}
 		}
@@ -1234,7 +1235,7 @@ namespace TeldaNor.MeldeDor.Tablet
 							foodchoiceitem.ChoicePrice,
 							foodchoiceitem.ChoiceOperator,
 							1,
-							OrderChoice.OrderChoiceStatusValue.NORMAL,
+							OrderChoice.OrderChoiceStatusValue.A,
 							foodchoiceitem.ChoiceSorting);
 					}
 				}
@@ -1269,7 +1270,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			lvChoiceGroup.Adapter = null;
 			
 			if (currentorderid == null || currentorderid.Length == 0) {
-				CurrentJob.TicketList[currentticketid].InsertOrder(OrderItem, TeldaNor.MeldeDor.Library.Android.Objects.Order.OrderStatusValue.NORMAL);
+				CurrentJob.TicketList[currentticketid].InsertOrder(OrderItem, TeldaNor.MeldeDor.Library.Android.Objects.Order.OrderStatusValue.A);
 			}
 			
 			CurrentJob.BindFoodList(currentticketid);
@@ -1522,10 +1523,10 @@ namespace TeldaNor.MeldeDor.Tablet
 			
 			AppState currentstate = (AppState) AppDomain.CurrentDomain.GetData(Current.STATE);
 			if (currentstate == AppState.NewOrderDineIn || currentstate == AppState.EditOrderDineIn || currentstate == AppState.Table) {
-				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DINE_IN);
+				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.DineIn);
 				lbOrderType.Text = "DineIn";
 			} else {
-				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.TOGO);
+				AppDomain.CurrentDomain.SetData(Current.ORDERTYPE, Order.OrderTypeValue.TogoWaiting);
 				lbOrderType.Text = "ToGo";
 			}
 			
@@ -1682,9 +1683,9 @@ namespace TeldaNor.MeldeDor.Tablet
             newticket.GrandTotal = 0;
             newticket.ApplyGratuity = false;
             newticket.ThirdPartyFixTax = -1;
-            newticket.TicketStatus = Ticket.TicketStatusValue.NORMAL.ToString();
+            newticket.TicketStatus = Ticket.TicketStatusValue.A.ToString();
 
-            CurrentJob.InsertTicket (newticket, Ticket.TicketStatusValue.NORMAL);
+            CurrentJob.InsertTicket (newticket, Ticket.TicketStatusValue.A);
 
             return newticket.TicketID;
 		}

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 
 using TeldaNor.MeldeDor.Library.Android.Objects;
-using TeldaNor.MeldeDor.Library.Android.IO;
 
 namespace TeldaNor.MeldeDor.Tablet
 {
@@ -188,7 +187,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				                                       prefix + foodmenu.FoodModifierList[choiceid].ChoiceNameAlt + additionalprice, 
 				                                       foodmenu.FoodModifierList[choiceid].ChoicePrice, "+", 
 				                                       prefixid, 
-														OrderChoice.OrderChoiceStatusValue.Select,
+														OrderChoice.OrderChoiceStatusValue.A,
 				                                       foodmenu.FoodModifierList[choiceid].ChoiceSorting);
 				}
 				

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 
 using TeldaNor.MeldeDor.Library.Android.Objects;
-using TeldaNor.MeldeDor.Library.Android.IO;
 
 namespace TeldaNor.MeldeDor.Tablet
 {

@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 
 using TeldaNor.MeldeDor.Library.Android.Objects;
-using TeldaNor.MeldeDor.Library.Android.IO;
 
 using System.Xml.Serialization;
 

@@ -290,7 +290,7 @@ namespace TeldaNor.MeldeDor.Tablet
                         Thread.Sleep(500);
                         RunOnUiThread(() => { progresstext.Text = "Menu Loaded..."; });
 
-                        string filepath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                        string filepath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
 
                         RunOnUiThread(() => { progresstext.Text = filepath; });
 

@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using TeldaNor.MeldeDor.Library.Android.Enumeration;
 using TeldaNor.MeldeDor.Library.Android.Objects;
 
 namespace TeldaNor.MeldeDor.Tablet

@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using TeldaNor.MeldeDor.Library.Android.Enumeration;
 using TeldaNor.MeldeDor.Library.Android.Objects;
 
 namespace TeldaNor.MeldeDor.Tablet

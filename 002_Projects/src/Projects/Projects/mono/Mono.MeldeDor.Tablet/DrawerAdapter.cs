@@ -15,7 +15,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using TeldaNor.MeldeDor.Library.Android.Enumeration;
 using TeldaNor.MeldeDor.Library.Android.Objects;
 
 namespace TeldaNor.MeldeDor.Tablet
@@ -75,7 +74,7 @@ namespace TeldaNor.MeldeDor.Tablet
             TextView tvOption = view.FindViewById<TextView>(Resource.Id.tvOrderOption);
             TextView tvPrice = view.FindViewById<TextView>(Resource.Id.tvOrderPrice);
 
-            if (Job.TicketList[ticketid].OrderList[(string)orderitems[position]].Status == Order.OrderStatusValue.Cancelled)
+            if (Job.TicketList[ticketid].OrderList[(string)orderitems[position]].Status == Order.OrderStatusValue.V)
             {
                 SpannableString spanned = new SpannableString(string.Format("{0:00}: {1}", position + 1, Job.TicketList[ticketid].OrderList[(string)orderitems[position]].DisplayFoodName));
                 spanned.SetSpan(new StrikethroughSpan(), 0, spanned.Length(), 0);
@@ -108,7 +107,7 @@ namespace TeldaNor.MeldeDor.Tablet
                 ctvFoodName.TextSize = 12;
             }
 
-            if (Job.TicketList[ticketid].OrderList[(string)orderitems[position]].Status == Order.OrderStatusValue.Cancelled)
+            if (Job.TicketList[ticketid].OrderList[(string)orderitems[position]].Status == Order.OrderStatusValue.V)
             {
                 SpannableString spanned = new SpannableString(Job.TicketList[ticketid].OrderList[(string)orderitems[position]].DisplayFoodPrice);
                 spanned.SetSpan(new StrikethroughSpan(), 0, spanned.Length(), 0);
