@@ -1,7 +1,10 @@
 // Stand-in for Android.Graphics of the Android host (see README). A plain stand-in: there is no
-// renderer, so bitmaps keep only their size and canvas drawing paints nothing.
+// renderer, so bitmaps keep only their size (decoded bitmaps: from the PNG header) and canvas drawing
+// paints nothing.
 using System;
 using System.Globalization;
+using System.IO;
+using Android.Runtime;
 
 namespace Android.Graphics
 {
@@ -12,8 +15,8 @@ namespace Android.Graphics
             public static readonly Config Argb8888 = new Config();
         }
 
-        public int Width { get; private set; }
-        public int Height { get; private set; }
+        public int Width { get; internal set; }
+        public int Height { get; internal set; }
 
         public static Bitmap CreateBitmap(int width, int height, Config config)
         {
@@ -25,6 +28,11 @@ namespace Android.Graphics
     {
         public int Argb;
 
+        public static Color Transparent
+        {
+            get { return new Color(); }
+        }
+
         public static Color ParseColor(string colorString)
         {
             uint value = uint.Parse(colorString.TrimStart('#'), NumberStyles.HexNumber);
@@ -33,6 +41,34 @@ namespace Android.Graphics
                 value |= 0xff000000;
             }
             return new Color { Argb = unchecked((int)value) };
+        }
+    }
+
+    public static class BitmapFactory
+    {
+        public static Bitmap DecodeFile(string pathName)
+        {
+            using (var s = File.OpenRead(pathName))
+            {
+                return Decode(s);
+            }
+        }
+
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
+        {
+            using (var s = Host.App.GetManifestResourceStream("Resources/drawable/" + Host.Drawables[id] + ".png"))
+            {
+                return Decode(s);
+            }
+        }
+
+        // The size from a PNG header, else a fixed size: there are no pixels.
+        static Bitmap Decode(Stream s)
+        {
+            var h = new byte[24];
+            bool png = s != null && s.Read(h, 0, 24) == 24 && h[1] == 'P' && h[2] == 'N' && h[3] == 'G';
+            Func<int, int> at = i => h[i] << 24 | h[i + 1] << 16 | h[i + 2] << 8 | h[i + 3];
+            return new Bitmap { Width = png ? at(16) : 100, Height = png ? at(20) : 100 };
         }
     }
 
