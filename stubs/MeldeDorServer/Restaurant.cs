@@ -228,8 +228,8 @@ namespace MeldeDorServer
                         order.DisplayFoodPrice = order.OrderNetPrice.ToString("C", CultureInfo.CreateSpecificCulture("en-US"));
                         ticket.OrderList.Add(order.OrderID, order);
                     }
-                    ticket.CalculatePrice();
                     job.TicketList.Add(ticket.TicketID, ticket);
+                    job.BindFoodList(ticket.TicketID);
                 }
                 jobs.Add(job);
             }
