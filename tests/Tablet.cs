@@ -92,8 +92,7 @@ namespace SmileTablet.Tests
             foreach (string command in commands)
             {
                 Screen = device.Run(command);
-                Assert.DoesNotContain("! ", Screen.Split('\n').First());
-                Assert.DoesNotContain("(not idle", Screen);
+                Assert.False(Screen.StartsWith("! ") || Screen.Contains("(not idle"), command + "\n" + Screen);
             }
             return Screen;
         }

@@ -246,7 +246,7 @@ namespace TeldaNor.MeldeDor.Tablet
 							lbTextModifier.Text += "Sub ";
 							break;
 					}
-					lbTextModifier.Text += choice.ChoiceName;
+					lbTextModifier.Text += ((FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu")).FoodModifierList[choice.ChoiceID].ChoiceName;
 					
 					choiceadpt.SelectedItems.Add(choice.ChoiceID, choice.PrefixID);
 				}
