@@ -12,8 +12,7 @@ namespace MeldeDorServer
             string host = args.Length > 0 ? args[0] : "127.0.0.1";
             string dataFile = args.Length > 1 ? args[1] : Server.DefaultDataFile;
 
-            Server server = Server.Start(host, dataFile);
-            Console.WriteLine("MeldeDor POS server stand-in listening on {0} ({1})", server.Address, dataFile);
+            Console.WriteLine("MeldeDor POS server stand-in listening on {0} ({1})", Server.Start(host, dataFile), dataFile);
             Thread.Sleep(Timeout.Infinite);
         }
     }

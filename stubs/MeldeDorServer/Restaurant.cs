@@ -194,7 +194,6 @@ namespace MeldeDorServer
                 foreach (OpenTicket ticketdata in data.Tickets)
                 {
                     Ticket ticket = new Ticket { TicketID = ticketdata.Id.ToString(), JobID = job.JobID };
-                    ticket.TicketNumber = job.MaxTicket = job.MaxTicket + 1;
                     lastKey = Math.Max(lastKey, ticketdata.Id);
                     foreach (OpenOrder orderdata in ticketdata.Orders)
                     {
@@ -228,7 +227,7 @@ namespace MeldeDorServer
                         order.DisplayFoodPrice = order.OrderNetPrice.ToString("C", CultureInfo.CreateSpecificCulture("en-US"));
                         ticket.OrderList.Add(order.OrderID, order);
                     }
-                    job.TicketList.Add(ticket.TicketID, ticket);
+                    job.InsertTicket(ticket, Ticket.TicketStatusValue.A);
                     job.BindFoodList(ticket.TicketID);
                 }
                 jobs.Add(job);

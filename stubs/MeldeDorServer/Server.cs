@@ -48,7 +48,7 @@ namespace MeldeDorServer
         private readonly Dictionary<string, Job> jobs = new Dictionary<string, Job>();
         private long lastKey;
 
-        public readonly string ErrorLog;
+        private readonly string errorlog;
 
         public TabletService(string dataFile)
         {
@@ -60,7 +60,7 @@ namespace MeldeDorServer
                 jobs.Add(job.JobID, job);
             }
             lastKey = Math.Max(lastKey, 10000);
-            ErrorLog = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "errors.log");
+            errorlog = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(dataFile)), "errors.log");
         }
 
         public int Ready(int tabletVersion)
@@ -199,7 +199,7 @@ namespace MeldeDorServer
         {
             lock (gate)
             {
-                File.AppendAllText(ErrorLog, string.Format("{0:s} {1}{2}", DateTime.Now, text, Environment.NewLine));
+                File.AppendAllText(errorlog, string.Format("{0:s} {1}{2}", DateTime.Now, text, Environment.NewLine));
             }
         }
 
@@ -236,15 +236,10 @@ namespace MeldeDorServer
         }
     }
 
-    // The server, for the command line and for tests in-process: Start, then Stop (or Dispose).
-    public sealed class Server : IDisposable
+    // The server: the tablet service of the data file, opened at http://HOST:9098/Tablet.
+    public static class Server
     {
-        public const int Port = 9098;
-
-        private ServiceHost host;
-
-        public string Address { get; private set; }
-        public string ErrorLog { get; private set; }
+        private static ServiceHost servicehost;
 
         // restaurant.json beside this assembly (its original place when shadow-copied)
         public static string DefaultDataFile
@@ -256,36 +251,19 @@ namespace MeldeDorServer
             }
         }
 
-        public static Server Start(string host, string dataFile)
+        public static string Start(string host, string dataFile)
         {
-            TabletService service = new TabletService(dataFile ?? DefaultDataFile);
             BasicHttpBinding binding = new BasicHttpBinding();
             binding.MaxReceivedMessageSize = int.MaxValue;
             binding.MaxBufferSize = int.MaxValue;
             binding.ReaderQuotas.MaxArrayLength = int.MaxValue;
             binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
 
-            Server server = new Server();
-            server.Address = string.Format("http://{0}:{1}/Tablet", host ?? "127.0.0.1", Port);
-            server.ErrorLog = service.ErrorLog;
-            server.host = new ServiceHost(service);
-            server.host.AddServiceEndpoint(typeof(ICoreTabletService), binding, server.Address);
-            server.host.Open();
-            return server;
-        }
-
-        public void Stop()
-        {
-            if (host != null)
-            {
-                host.Abort();
-                host = null;
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
+            string address = string.Format("http://{0}:9098/Tablet", host);
+            servicehost = new ServiceHost(new TabletService(dataFile));
+            servicehost.AddServiceEndpoint(typeof(ICoreTabletService), binding, address);
+            servicehost.Open();
+            return address;
         }
     }
 }

@@ -14,8 +14,7 @@ namespace Android.Content
 {
     public enum FileCreationMode
     {
-        Private = 0,
-        Append = 32768
+        Private = 0
     }
 
     public abstract class Context : Java.Lang.Object
@@ -41,7 +40,7 @@ namespace Android.Content
 
         public Stream OpenFileInput(string name) => File.OpenRead(Host.DataPath("files", name));
 
-        public Stream OpenFileOutput(string name, FileCreationMode mode) => new FileStream(Host.DataPath("files", name), mode == FileCreationMode.Append ? FileMode.Append : FileMode.Create);
+        public Stream OpenFileOutput(string name, FileCreationMode mode) => File.Create(Host.DataPath("files", name));
     }
 
     public class ContentResolver : Java.Lang.Object

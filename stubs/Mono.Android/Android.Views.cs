@@ -79,7 +79,6 @@ namespace Android.Views
         {
             public const int FillParent = -1;
             public const int MatchParent = -1;
-            public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
             {
@@ -116,10 +115,6 @@ namespace Android.Views
         {
             string name = e.Name.LocalName.Split('.').Last();
             Type type = typeof(View).Assembly.GetType("Android.Widget." + name);
-            if (name == "requestFocus" || name == "include")
-            {
-                return null;
-            }
             if (type == null || !typeof(View).IsAssignableFrom(type))
             {
                 type = e.HasElements ? typeof(FrameLayout) : typeof(View);
@@ -146,7 +141,7 @@ namespace Android.Views
                 drawer.contentId = Host.IdOf((string)e.Attribute(a + "content"));
             }
             var group = view as ViewGroup;
-            foreach (View child in e.Elements().Select(Build).Where(c => c != null))
+            foreach (View child in e.Elements().Select(Build))
             {
                 group?.AddView(child);
             }

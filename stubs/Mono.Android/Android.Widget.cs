@@ -100,13 +100,6 @@ namespace Android.Widget
         }
     }
 
-    public class ScrollView : FrameLayout
-    {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-    }
-
     public class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context)
@@ -190,8 +183,6 @@ namespace Android.Widget
             public ItemLongClickEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
             {
             }
-
-            public bool Handled { get; set; }
         }
 
         public class ItemSelectedEventArgs : ItemClickEventArgs
