@@ -37,7 +37,7 @@ namespace Android.Runtime
         internal static void Init(Assembly app, string dataDir, string ipAddress)
         {
             App = app;
-            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US"); // the device's locale
             DataDir = Path.GetFullPath(dataDir);
             IpAddress = ipAddress ?? IpAddress;
             using (Stream s = app.GetManifestResourceStream("AndroidManifest.xml"))
