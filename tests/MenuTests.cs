@@ -145,7 +145,7 @@ namespace SmileTablet.Tests
                 Assert.Contains("TextView lbGuestNum: 1\n", tablet.Do("tap lbGuestDown"));
                 Assert.Contains("TextView lbGuestNum: 3\n", tablet.Do("tap lbGuestUp", "tap lbGuestUp"));
                 tablet.Do("item menuLayout 1", "item menuLayout 0", "tap lbGuestDown", "tap lbGuestDown", "item menuLayout 1");
-                Assert.Contains("#0: 01: Cola | NEW | $2.50\n      #1: 02: Green Tea | NEW | $2.00", tablet.Do("tap btDrawerToggle").Replace("\r", ""));
+                Assert.Contains("#0: 01: Cola | NEW | $2.50\n      #1: 02: Green Tea | NEW | $2.00", tablet.Do("tap btDrawerToggle"));
 
                 for (int i = 0; i < 99; i++)
                 {

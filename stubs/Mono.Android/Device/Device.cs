@@ -95,7 +95,7 @@ namespace SmileTablet.Device
         public string Start(string dataDir, string activityName, string ipAddress)
         {
             Assembly app = Assembly.Load("MeldeDor.Tablet.Android");
-            Host.Init(app, dataDir, ipAddress ?? Environment.GetEnvironmentVariable("SMILETABLET_IP"));
+            Host.Init(app, dataDir, ipAddress);
             Host.Closed = a => Host.Report("closed: [" + a.GetType().Name + "] " + a.Title + string.Concat((a.content == null ? new View[0] : All(a.content))
                 .Where(Shown).OfType<TextView>().Where(t => t.Text.Length > 0).Select(t => " | " + Text(t))));
             string name = activityName?.Substring(activityName.IndexOf('/') + 1);

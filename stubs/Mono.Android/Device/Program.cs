@@ -1,7 +1,7 @@
 // The device program's command line: mono Device.exe [--data DIR] [--ip ADDRESS] [ACTIVITY]
 // starts the app (its launcher activity, or ACTIVITY as `am start` does: MainActivity, .MainActivity or
 // com.meldedor.tablet/.MainActivity) with its data folder in DIR
-// (default ./data) and the WiFi address ADDRESS (default $SMILETABLET_IP, else 127.0.0.1), then reads
+// (default ./data) and the WiFi address ADDRESS (default 127.0.0.1), then reads
 // commands from standard input and prints each screen followed by an empty line (format: Device.cs).
 using System;
 
