@@ -113,12 +113,7 @@ namespace Android.Views
 
         View Build(XElement e)
         {
-            string name = e.Name.LocalName.Split('.').Last();
-            Type type = typeof(View).Assembly.GetType("Android.Widget." + name);
-            if (type == null || !typeof(View).IsAssignableFrom(type))
-            {
-                type = e.HasElements ? typeof(FrameLayout) : typeof(View);
-            }
+            Type type = typeof(View).Assembly.GetType("Android.Widget." + e.Name.LocalName, true);
             View view = (View)Activator.CreateInstance(type, context);
             XNamespace a = Host.AndroidNs;
             view.Id = Host.IdOf((string)e.Attribute(a + "id"));

@@ -67,20 +67,10 @@ namespace Android.Runtime
             return Path.Combine(dir, name);
         }
 
+        // "@+id/name" or "@id/name": the id of that name in the app's Resource.Id, as aapt made it
         internal static int IdOf(string reference)
         {
-            if (reference == null || !reference.Contains("id/") || reference.StartsWith("@android:"))
-            {
-                return 0;
-            }
-            string name = reference.Substring(reference.IndexOf('/') + 1);
-            int id;
-            if (!Ids.TryGetValue(name, out id))
-            {
-                Ids[name] = id = 0x7f7f0000 + Ids.Count;
-                IdNames[id] = name;
-            }
-            return id;
+            return reference == null ? 0 : Ids[reference.Substring(reference.IndexOf('/') + 1)];
         }
 
         internal static bool OnUiThread => Thread.CurrentThread == ui;
