@@ -17,6 +17,10 @@ namespace SmileTablet.Tests
                 tablet.OpenTable();
 
                 Assert.Contains("-- dialog: Table & Size\n  EditText inTableSize: 2", tablet.Do("tap lbTableShow"));
+                string screen = tablet.Do("type inTableSize", "tap btOK");
+                Assert.Contains("toast: Enter the party size", screen);
+                Assert.Contains("-- dialog: Table & Size\n  EditText inTableSize: \n", screen);
+                Assert.DoesNotContain("crash:", screen);
                 tablet.Do("type inTableSize 5", "tap btOK");
                 Assert.Contains("EditText inTableSize: 5", tablet.Do("tap lbTicketShow"));
                 tablet.Do("type inTableSize 7", "tap btCancel");

@@ -43,6 +43,11 @@ namespace TeldaNor.MeldeDor.Tablet
 
         void btOK_Click(object sender, EventArgs e)
         {
+            if (inTableSize.Text.Trim().Length == 0)
+            {
+                Toast.MakeText(context, "Enter the party size", ToastLength.Short).Show();
+                return;
+            }
             Size = Convert.ToInt32(inTableSize.Text);
             SelectOnly = true;
             DialogResult = true;
