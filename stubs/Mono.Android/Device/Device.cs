@@ -153,7 +153,12 @@ namespace SmileTablet.Device
 
         string Do(Action command)
         {
+            // the pool's count without the host's own short work items (a few ms each), which would hide the app's
             int baseline = Busy();
+            for (var settle = Stopwatch.StartNew(); settle.ElapsedMilliseconds < 20; Thread.Sleep(1))
+            {
+                baseline = Math.Min(baseline, Busy());
+            }
             Host.Post(() =>
             {
                 note = null;
