@@ -154,6 +154,7 @@ namespace SmileTablet.Device
         string Do(Action command)
         {
             // the pool's count without the host's own short work items (a few ms each), which would hide the app's
+            // sleeping worker
             int baseline = Busy();
             for (var settle = Stopwatch.StartNew(); settle.ElapsedMilliseconds < 20; Thread.Sleep(1))
             {
