@@ -72,17 +72,22 @@ namespace SmileTablet.Tests
         public void InsertOrderChoice_AppliesOperators()
         {
             Order order = NewOrder("Pizza", 8m);
-            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 1, "Cheese", "", 1m, "+", 1, OrderChoice.OrderChoiceStatusValue.A, 0);
-            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 2, "Half", "", 1m, "-", 1, OrderChoice.OrderChoiceStatusValue.A, 0);
-            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 3, "Double", "", 2m, "*", 1, OrderChoice.OrderChoiceStatusValue.A, 0);
-            int count = order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 4, "Triple", "", 5m, "*", 1, OrderChoice.OrderChoiceStatusValue.A, 0, 3m);
+            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 1, "Cheese", "", 1m, "+", 1, OrderChoice.OrderChoiceStatusValue.A, 5);
+            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 2, "No Ham", "", 1m, "-", 1, OrderChoice.OrderChoiceStatusValue.A, 6);
+            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 3, "Double", "", 2m, "*", 1, OrderChoice.OrderChoiceStatusValue.A, 7);
+            order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 4, "Triple", "", 5m, "*", 1, OrderChoice.OrderChoiceStatusValue.A, 8, 3m);
+            int count = order.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 5, "Quarter", "", 4m, "/", 1, OrderChoice.OrderChoiceStatusValue.A, 9);
 
             OrderChoice[] choices = order.OrderChoiceList.Values.ToArray();
-            Assert.Equal(4, count);
-            Assert.Equal(new[] { 1m, 1m, 0m, 5m }, choices.Select(c => c.ChoicePrice));
-            Assert.Equal(new[] { 0m, 0m, 2m, 3m }, choices.Select(c => c.PriceMultiply));
+            Assert.Equal(5, count);
+            Assert.Equal(new[] { 1m, -1m, 0m, 5m, 0m }, choices.Select(c => c.ChoicePrice));
+            Assert.Equal(new[] { 0m, 0m, 2m, 3m, 0.25m }, choices.Select(c => c.PriceMultiply));
+            Assert.Equal(new[] { "+", "-", "*", "*", "/" }, choices.Select(c => c.ChoiceOperator));
+            Assert.Equal(new[] { 5, 6, 7, 8, 9 }, choices.Select(c => c.ChoiceSort));
             Assert.All(choices, c => Assert.Equal(order.OrderID, c.OrderID));
-            Assert.Equal(4, choices.Select(c => c.OrderChoiceID).Distinct().Count());
+            Assert.Equal(5, choices.Select(c => c.OrderChoiceID).Distinct().Count());
+            // (8 + 1 - 1 + 5) * 2 * 3 / 4
+            Assert.Equal(19.50m, TicketOf(order).CalculatePrice());
         }
 
         [Fact]

@@ -201,9 +201,11 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
             orderchoice.ChoiceName = choicename;
             orderchoice.ChoiceNameAlt = choicenamealt;
             orderchoice.ChoicePrice = choiceprice;
+            orderchoice.ChoiceSort = choicesort;
+            orderchoice.ChoiceOperator = op;
 
             // If this is a numeric modifier, apply to total price
-            if (pricemultiply > 1)
+            if (pricemultiply != 1)
             {
                 orderchoice.PriceMultiply = pricemultiply;
             }
@@ -216,12 +218,15 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
                         orderchoice.ChoicePrice = choiceprice;
                         break;
                     case "-":
+                        orderchoice.ChoicePrice = -choiceprice;
                         break;
                     case "*":
                         orderchoice.ChoicePrice = 0;
                         orderchoice.PriceMultiply = choiceprice;
                         break;
                     case "/":
+                        orderchoice.ChoicePrice = 0;
+                        orderchoice.PriceMultiply = 1 / choiceprice;
                         break;
                     default:
                         break;

@@ -188,7 +188,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
             order.PrintSingle = this.OrderList[orderid].PrintSingle;
             order.PriceMultiply = this.OrderList[orderid].PriceMultiply;
 
-            order.Ordering = this.OrderingMax = this.OrderingMax + 1;
+            order.Ordering = this.OrderingMax + 1;
 
             // Add Choices
             foreach (OrderChoice oc in this.OrderList[orderid].OrderChoiceList.Values) {
@@ -247,7 +247,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
                         }
 
                         // Set Price Multiply (lets you recalculate every time)
-                        if (choice.PriceMultiply > 1) {
+                        if (choice.PriceMultiply > 0 && choice.PriceMultiply != 1) {
                             // First Multiply (*)
                             if (order.PriceMultiply >= 1) {
                                 order.PriceMultiply = order.PriceMultiply * choice.PriceMultiply;
