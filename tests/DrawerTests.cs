@@ -77,6 +77,9 @@ namespace SmileTablet.Tests
                 tablet.Do("item lbChoiceGroup 0", "item choiceChoiceList 2", "tap choiceBTOK", "tap btChoiceOK", "tap btDrawerToggle");
                 Assert.Contains("#2: 03: Beef Noodle Soup | NEW | Rice Noodle, No Onion | $10.00", tablet.Part("lbDrawerOrder"));
                 Assert.DoesNotContain("#3:", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("hold lbDrawerOrder 2", "tap btChoiceCancel", "tap lbHome", "item menuLayout 0", "item menuLayout 1", "tap btDrawerToggle");
+                Assert.Contains("#2: 03: Beef Noodle Soup | NEW | Rice Noodle, No Onion | $10.00\n      #3: 04: Fried Rice | NEW | $8.00", tablet.Part("lbDrawerOrder"));
             }
         }
 
@@ -112,6 +115,7 @@ namespace SmileTablet.Tests
 
                 tablet.Do("item lbDrawerOrder 2", "tap btHoldOrder", "tap holdtimedialog_btok");
                 Assert.Contains("toast: Click hold time button or enter custom minute", tablet.Screen);
+                Assert.Contains("toast: Click hold time button or enter custom minute", tablet.Do("type holdtimedialog_custom ten", "tap holdtimedialog_btok"));
                 tablet.Do("type holdtimedialog_custom 20", "tap holdtimedialog_btok");
                 Assert.Contains("#2: 03: Fried Rice | NEW | HOLD 20 mins | $8.00", tablet.Screen);
 

@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -48,6 +50,22 @@ namespace SmileTablet.Tests
                 Assert.Contains("LinearLayout loginBox", screen);
                 Assert.Contains("toast: Welcome BEN", tablet.Do("type inPin 2222", "tap btLogin"));
                 Assert.StartsWith("[MainActivity] SmileTablet - BEN ** DEMO **", tablet.Screen);
+            }
+            using (Tablet tablet = new Tablet())
+            {
+                Directory.CreateDirectory(Path.Combine(tablet.ServerIp("demo").Data, "files"));
+                File.WriteAllText(Path.Combine(tablet.Data, "files", "menu.obj"), "not a menu");
+                // The device program itself: an exception its worker thread does not catch ends that process.
+                string exe = new Uri(typeof(SmileTablet.Device.Device).Assembly.CodeBase).LocalPath;
+                Process device = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --data \"" + tablet.Data + "\"")
+                    { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+                device.StandardInput.WriteLine("quit");
+
+                string screen = device.StandardOutput.ReadToEnd();
+                device.WaitForExit();
+
+                Assert.Equal(0, device.ExitCode);
+                Assert.StartsWith("[Loading] SmileTablet\nTextView progresstext: Loading Menu...", screen);
             }
         }
 

@@ -123,8 +123,10 @@ namespace SmileTablet.Tests
                 tablet.Do("tap lbFoodModifier_no", "item FoodModifierDialog_ListView 0", "tap lbFoodModifier_less", "item FoodModifierDialog_ListView 2",
                     "type FoodModifier_Comment spicy", "type FoodModifier_Extra sauce", "type FoodModifier_ExtraAmount 1.25");
                 Assert.Contains("TextView FoodModifier_ModifyText: Add Cheese, No Onion, Less Salt", tablet.Screen);
+                Assert.Contains("toast: Enter the extra price as a number", tablet.Do("type FoodModifier_ExtraAmount one", "tap btOK"));
+                Assert.Contains("-- dialog: Item Modifier", tablet.Screen);
 
-                screen = tablet.Do("tap btOK");
+                screen = tablet.Do("type FoodModifier_ExtraAmount 1.25", "tap btOK");
                 Assert.Contains("TextView lbModifierCmt: Add Cheese, No Onion, Less Salt, spicy, sauce=$1.25", screen);
                 Assert.Contains("TextView FoodModifier_ModifyText: Add Cheese, No Onion, Less Salt", tablet.Do("tap lbModifier"));
                 Assert.Contains("EditText FoodModifier_Comment: spicy", tablet.Screen);

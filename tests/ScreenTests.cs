@@ -107,19 +107,21 @@ namespace SmileTablet.Tests
         }
 
         [Fact]
-        public void UncaughtError_IsReportedToTheServer()
+        public void UncaughtError_IsReportedToTheServer_AndEndsTheApp()
         {
             using (Tablet tablet = new Tablet())
             {
+                Directory.CreateDirectory(Path.Combine(tablet.Data, "databases"));
+                File.WriteAllText(Path.Combine(tablet.Data, "databases", "history.db3"), "a damaged order history");
                 tablet.OpenTable();
-                tablet.Do("item menuLayout 0", "item menuLayout 1", "tap btDrawerToggle", "item lbDrawerOrder 0", "tap btHoldOrder");
 
-                string screen = tablet.Do("type holdtimedialog_custom ten", "tap holdtimedialog_btok");
+                string screen = tablet.Do("item menuLayout 0", "item menuLayout 1");
 
-                Assert.Contains("crash: System.FormatException", screen);
+                Assert.Contains("crash: Mono.Data.Sqlite.SqliteException", screen);
+                Assert.StartsWith("(app ended)", screen);
                 string log = File.ReadAllText(tablet.ErrorLog);
-                Assert.Contains("Input string was not in a correct format.", log);
-                Assert.Contains("HoldTimeDialog.btOK_Click", log);
+                Assert.Contains("file is not a database", log);
+                Assert.Contains("MainActivity.InsertHistory", log);
             }
         }
     }

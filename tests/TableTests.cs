@@ -184,6 +184,34 @@ namespace SmileTablet.Tests
         }
 
         [Fact]
+        public void Finish_WhenTheServerFails_SaysSo_AndNothingCrashes()
+        {
+            using (Tablet tablet = new Tablet())
+            {
+                tablet.OpenTable();
+                tablet.Do("item menuLayout 1", "item menuLayout 0");
+                tablet.ServerFails();
+
+                string screen = tablet.Do("tap lbFinish");
+
+                Assert.Contains("-- alert: \n  message: Could not save order. Error:\\nServer was unable to process request.", screen);
+                Assert.DoesNotContain("crash:", screen);
+            }
+            using (Tablet tablet = new Tablet())
+            {
+                tablet.LogIn();
+                tablet.Do("tap lbFinish", "tap btNewTogo", "tap btOK", "item menuLayout 1", "item menuLayout 0");
+                tablet.ServerFails();
+
+                Assert.Contains("message: Could not save order. Error:\\nServer was unable to process request.", tablet.Do("tap lbFinish"));
+                tablet.Do("button OK", "tap btDrawerToggle", "item lbDrawerOrder 0", "tap btDelete");
+                Assert.Contains("-- alert: Error\n  message: Loading Togo Job Failed", tablet.Do("tap lbFinish"));
+                Assert.Contains("-- alert: Error\n  message: Loading Table Failed", tablet.Do("button OK", "tap lbFinish"));
+                Assert.DoesNotContain("crash:", tablet.Screen);
+            }
+        }
+
+        [Fact]
         public void Finish_SwitchesBetweenTheTableAndToGoScreens()
         {
             using (Tablet tablet = new Tablet())

@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Text.RegularExpressions;
 using ProtoBuf;
 using TeldaNor.MeldeDor.Library.Android.Objects;
@@ -16,6 +18,7 @@ namespace SmileTablet.Tests
     {
         readonly SmileTablet.Device.Device device = new SmileTablet.Device.Device();
         Process server;
+        HttpListener failing;
 
         public readonly string Data = Path.Combine(Path.GetTempPath(), "smiletablet-" + Guid.NewGuid().ToString("N"));
         public string Screen { get; private set; }
@@ -34,6 +37,38 @@ namespace SmileTablet.Tests
             server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1 \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.StartsWith("MeldeDor POS server stand-in listening", server.StandardOutput.ReadLine());
             return this;
+        }
+
+        // The server stops, and another program at its address answers every call with a SOAP fault.
+        public void ServerFails()
+        {
+            server.Kill();
+            server.WaitForExit();
+            server = null;
+            failing = new HttpListener();
+            failing.Prefixes.Add("http://127.0.0.1:9098/");
+            failing.Start();
+            failing.BeginGetContext(Fault, null);
+        }
+
+        void Fault(IAsyncResult call)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = failing.EndGetContext(call);
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
+            failing.BeginGetContext(Fault, null);
+            byte[] fault = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><s:Fault>"
+                + "<faultcode>s:Server</faultcode><faultstring>Server was unable to process request.</faultstring></s:Fault></s:Body></s:Envelope>");
+            context.Response.StatusCode = 500;
+            context.Response.ContentType = "text/xml; charset=utf-8";
+            context.Response.OutputStream.Write(fault, 0, fault.Length);
+            context.Response.Close();
         }
 
         public Tablet ServerIp(string serverip)
@@ -110,6 +145,10 @@ namespace SmileTablet.Tests
         public void Dispose()
         {
             device.Dispose();
+            if (failing != null)
+            {
+                failing.Close();
+            }
             if (server != null)
             {
                 server.Kill();

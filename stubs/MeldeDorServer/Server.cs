@@ -217,7 +217,7 @@ namespace MeldeDorServer
 
         private static Job NewJob()
         {
-            return new Job { JobID = string.Empty, ClientID = 0 };
+            return new Job { JobID = string.Empty, TableName = string.Empty, ClientID = 0 };
         }
 
         private string NewKey()

@@ -71,6 +71,14 @@ namespace Android.App
         {
         }
 
+        protected internal virtual void OnStop()
+        {
+        }
+
+        protected internal virtual void OnDestroy()
+        {
+        }
+
         public virtual bool OnCreateOptionsMenu(IMenu menu) => false;
 
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;

@@ -17,6 +17,8 @@ namespace Android.Database
         string GetString(int columnIndex);
 
         int GetInt(int columnIndex);
+
+        void Close();
     }
 
     class Cursor : Java.Lang.Object, ICursor
@@ -43,6 +45,8 @@ namespace Android.Database
             object v = rows[position][columnIndex];
             return v is DBNull ? 0 : Convert.ToInt32(v);
         }
+
+        public void Close() => rows.Clear();
     }
 }
 
@@ -147,5 +151,11 @@ namespace Android.Database.Sqlite
         }
 
         public SQLiteDatabase ReadableDatabase => WritableDatabase;
+
+        public void Close()
+        {
+            database?.connection.Close();
+            database = null;
+        }
     }
 }

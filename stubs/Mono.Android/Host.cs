@@ -159,6 +159,14 @@ namespace Android.Runtime
             }
         }
 
+        // The app's process ends: its activities and dialogs are gone, with no more lifecycle calls.
+        internal static void Exit()
+        {
+            Activities.Clear();
+            Dialogs.Clear();
+            Ended = true;
+        }
+
         internal static void Report(string line)
         {
             lock (Events)
@@ -180,6 +188,7 @@ namespace Android.Runtime
                 Activities.Add(activity);
                 activity.OnCreate(null);
                 activity.OnStart();
+                below?.OnStop();
             }
             finally
             {
@@ -199,6 +208,11 @@ namespace Android.Runtime
             activity.finished = true;
             Closed?.Invoke(activity);
             bool top = activity == Top;
+            if (top)
+            {
+                activity.OnStop();
+            }
+            activity.OnDestroy();
             Activities.Remove(activity);
             Dialogs.RemoveAll(d => d.owner == activity);
             if (Activities.Count == 0)

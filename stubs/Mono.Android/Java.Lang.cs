@@ -1,6 +1,6 @@
 // Stand-in for Xamarin's Java.Lang and Java.IO bindings (part of the Android host stand-in, see README):
 // Java.Lang.Object wraps plain values as Xamarin does, Throwable is a System.Exception, and the
-// default uncaught-exception handler is called by the host's UI thread.
+// default uncaught-exception handler is called by the host's UI thread; JavaSystem.Exit ends the app.
 using System;
 
 namespace Java.Lang
@@ -54,6 +54,11 @@ namespace Java.Lang
 
     public class Exception : Throwable
     {
+    }
+
+    public static class JavaSystem
+    {
+        public static void Exit(int status) => Android.Runtime.Host.Exit();
     }
 
     public class Thread : Object

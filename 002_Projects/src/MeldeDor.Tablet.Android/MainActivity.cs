@@ -97,6 +97,12 @@ namespace TeldaNor.MeldeDor.Tablet
 			base.OnStart ();
 		}
 		
+		protected override void OnDestroy ()
+		{
+			AppDomain.CurrentDomain.UnhandledException -= new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
+			base.OnDestroy ();
+		}
+		
 		public void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
       	{
 			try {
@@ -510,7 +516,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			        errmsg.SetNeutralButton("OK", (s, e) => { return; });
 			        errmsg.Show();
 				});
-			} catch (Java.Lang.Exception ex) {
+			} catch (Exception ex) {
 				
 				this.RunOnUiThread(() => {
 					waitingdialog.Dismiss();
@@ -591,7 +597,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			        errmsg.SetNeutralButton("OK", (s, e) => { return; });
 			        errmsg.Show();
 				});
-			} catch (Java.Lang.Exception ex) {
+			} catch (Exception ex) {
 				
 				this.RunOnUiThread(() => {
 					waitingdialog.Dismiss();
@@ -1294,6 +1300,8 @@ namespace TeldaNor.MeldeDor.Tablet
 		void choiceBtCancel_Click(object sender, EventArgs e) {
 			
 			AppDomain.CurrentDomain.SetData ("choiceselected", null);
+			AppDomain.CurrentDomain.SetData ("modifierselected", new Order());
+			AppDomain.CurrentDomain.SetData (Current.ORDER, null);
 			
 			lbFoodName.Text = string.Empty;
 			lbFoodPrice.Text = "$0.00";
@@ -1740,7 +1748,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				} catch (System.Net.WebException exweb) {
 					Alert("Error", "Connection Error: Check WiFi");
 					Log.Error(TAG, exweb.Message);
-				} catch (Java.Lang.Exception ex) {
+				} catch (Exception ex) {
 					Alert("Error", "Loading Table Failed");
 					Log.Error(TAG, ex.Message);
 				} 
@@ -1775,7 +1783,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				} catch (System.Net.WebException exweb) {
 					Alert("Error", "Connection Error: Check WiFi");
 					Log.Error(TAG, exweb.Message);
-				} catch (Java.Lang.Exception ex) {
+				} catch (Exception ex) {
 					Alert("Error", "Loading Togo Job Failed");
 					Log.Error(TAG, ex.Message);
 				}
@@ -1822,7 +1830,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			
 			CurrentJob.BindFoodList(CurrentJob.TicketList[(string) ticketindex[0]].TicketID);
 			
-			lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[0]].SubTotal);
+			lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[0]].GrandTotal);
 			
 			this.lbTicketShowBottom.Text = string.Format ("{0} / {1}", 1, ticketindex.Count);
 		}

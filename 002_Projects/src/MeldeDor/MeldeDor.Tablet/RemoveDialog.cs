@@ -31,6 +31,10 @@ namespace TeldaNor.MeldeDor.Tablet
             this.CancelEvent +=  ChoiceDialog_Cancel;
 
             inManagerPWD = (EditText)v.FindViewById(Resource.Id.txManagerPWD);
+            TextView btOK = (TextView)v.FindViewById(Resource.Id.btOK);
+            btOK.Click += btOK_Click;
+            TextView btCancel = (TextView)v.FindViewById(Resource.Id.btCancel);
+            btCancel.Click += btCancel_Click;
         }
 
         private void btOK_Click(object sender, EventArgs e)

@@ -146,6 +146,13 @@ namespace TeldaNor.MeldeDor.Tablet
 
 		void btOK_Click (object sender, EventArgs e)
 		{
+			decimal extraprice = 0;
+			if(inExtraPrice.Text.Trim().Length > 0 && !decimal.TryParse(inExtraPrice.Text, out extraprice))
+			{
+				Toast.MakeText(context, "Enter the extra price as a number", ToastLength.Short).Show();
+				return;
+			}
+			
 			FoodMenu foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu");
 			if(choiceadpt!=null)
 			{
@@ -199,7 +206,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			if(inExtraPrice.Text.Trim().Length == 0) 
 				ModifierSelected.ExtraAmount = 0;
 			else
-				ModifierSelected.ExtraAmount = Convert.ToDecimal(inExtraPrice.Text);
+				ModifierSelected.ExtraAmount = extraprice;
 			
 			AppDomain.CurrentDomain.SetData("modifierselected", ModifierSelected);
 			

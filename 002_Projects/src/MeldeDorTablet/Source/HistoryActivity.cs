@@ -47,6 +47,13 @@ namespace TeldaNor.MeldeDor.Tablet
 			base.OnStart ();
 		}
 		
+		protected override void OnStop ()
+		{
+			((HistoryAdapter) lvHistory.Adapter).cursor.Close();
+			historydb.Close();
+			base.OnStop ();
+		}
+		
 		void InitializeComponent ()
 		{
 			lvHistory = FindViewById<ListView>(Resource.Id.lvHistory);

@@ -98,12 +98,13 @@ namespace TeldaNor.MeldeDor.Tablet
 			
 			DateTime dt = DateTime.Now;
 			
-			if(inHoldCustom.Text.Trim().Length == 0)
+			int minutes;
+			if(inHoldCustom.Text.Trim().Length == 0 || !int.TryParse(inHoldCustom.Text, out minutes))
 			{
 				Toast.MakeText(context, "Click hold time button or enter custom minute", ToastLength.Short).Show();
 				return;
 			}
-			HoldFor = dt.AddMinutes(Convert.ToInt32(inHoldCustom.Text)).ToString("s");
+			HoldFor = dt.AddMinutes(minutes).ToString("s");
 			DialogResult = true;
 			Dismiss();
 		}

@@ -270,6 +270,7 @@ namespace TeldaNor.MeldeDor.Tablet
                 catch (Java.Lang.Exception ex)
                 {
                     Log.Error(TAG, String.Format("Finding Server Error: {0}", ex.Message));
+                    return;
                 }
 
                 Thread.Sleep(500);
@@ -317,9 +318,10 @@ namespace TeldaNor.MeldeDor.Tablet
                 }
                 else
                 {
-                    Stream outStreamM = this.OpenFileInput("menu.obj");
-                    menu = Serializer.Deserialize<FoodMenu>(outStreamM);
-                    outStreamM.Dispose();
+                    using (Stream outStreamM = this.OpenFileInput("menu.obj"))
+                    {
+                        menu = Serializer.Deserialize<FoodMenu>(outStreamM);
+                    }
 
                     Thread.Sleep(500);
                     RunOnUiThread(() => { progresstext.Text = "Menu Loaded..."; });
@@ -333,7 +335,7 @@ namespace TeldaNor.MeldeDor.Tablet
                 Thread.Sleep(500);
                 RunOnUiThread(() => { startmain(); });
             }
-            catch (Java.Lang.Exception ex)
+            catch (Exception ex)
             {
                 Log.Debug(TAG, String.Format("BGWORKER Error: {0}", ex.Message));
             }

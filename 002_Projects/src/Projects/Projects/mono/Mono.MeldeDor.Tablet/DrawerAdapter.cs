@@ -55,7 +55,7 @@ namespace TeldaNor.MeldeDor.Tablet
 
         public override Java.Lang.Object GetItem(int position)
         {
-            return (int)orderitems[position];
+            return (string)orderitems[position];
         }
 
         public override long GetItemId(int position)

@@ -19,12 +19,20 @@ namespace TeldaNor.MeldeDor.Tablet
 
 		public void UncaughtException(Java.Lang.Thread t, Java.Lang.Throwable e)
 		{
-			MeldeDorServer.CoreTabletService ws = new MeldeDorServer.CoreTabletService();
-			ws.Url = string.Format("http://{0}:9098/Tablet", AppDomain.CurrentDomain.GetData(Current.SERVERIP));
+			try
+			{
+				MeldeDorServer.CoreTabletService ws = new MeldeDorServer.CoreTabletService();
+				ws.Url = string.Format("http://{0}:9098/Tablet", AppDomain.CurrentDomain.GetData(Current.SERVERIP));
 
-            String error = e.Message + "\n" + e.StackTrace;
-			ws.SaveError(error);
-            ws.Dispose();
+				String error = e.Message + "\n" + e.StackTrace;
+				ws.SaveError(error);
+				ws.Dispose();
+			}
+			finally
+			{
+				// Reported: the process ends, as it would without this handler.
+				Java.Lang.JavaSystem.Exit(10);
+			}
 		}
 		#endregion
 	}
