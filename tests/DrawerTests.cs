@@ -1,3 +1,5 @@
+using System.Linq;
+using TeldaNor.MeldeDor.Library.Android.Objects;
 using Xunit;
 
 namespace SmileTablet.Tests
@@ -44,7 +46,7 @@ namespace SmileTablet.Tests
             using (Tablet tablet = new Tablet())
             {
                 tablet.LogIn();
-                tablet.Do("item tableArea 1", "tap btDrawerToggle", "tap lbPreTicket");
+                tablet.Do("tap btDrawerToggle", "tap lbNextTicket", "item tableArea 1", "tap lbPreTicket");
                 Assert.Contains("TextView lbTicketShowBottom: 1 / 2", tablet.Screen);
 
                 tablet.Do("tap lbNextTicket");
@@ -55,6 +57,9 @@ namespace SmileTablet.Tests
                 tablet.Do("tap lbPreTicket");
                 Assert.Contains("TextView lbTicketShowBottom: 1 / 2", tablet.Screen);
                 Assert.Contains("#0: 01: Beef Noodle Soup | Thin, Egg | $10.50", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("item lbDrawerOrder 0", "tap lbNextTicket", "tap btDelete");
+                Assert.Contains("#0: 01: Fried Rice | $8.00\n      #1: 02: Cola [struck]", tablet.Part("lbDrawerOrder"));
             }
         }
 
@@ -80,6 +85,10 @@ namespace SmileTablet.Tests
 
                 tablet.Do("hold lbDrawerOrder 2", "tap btChoiceCancel", "tap lbHome", "item menuLayout 0", "item menuLayout 1", "tap btDrawerToggle");
                 Assert.Contains("#2: 03: Beef Noodle Soup | NEW | Rice Noodle, No Onion | $10.00\n      #3: 04: Fried Rice | NEW | $8.00", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("hold lbDrawerOrder 3", "tap lbModifier", "item FoodModifierDialog_ListView 0", "tap btOK", "tap btChoiceOK", "tap btDrawerToggle");
+                tablet.Do("hold lbDrawerOrder 3", "tap btChoiceOK", "tap btDrawerToggle");
+                Assert.Contains("#3: 04: Fried Rice | NEW | No Onion | $8.00", tablet.Part("lbDrawerOrder"));
             }
         }
 
@@ -144,6 +153,9 @@ namespace SmileTablet.Tests
                 Assert.DoesNotContain("#7:", tablet.Part("lbDrawerOrder"));
                 Assert.Contains("TextView lbTotal: Total: $46.50", tablet.Screen);
                 Assert.Contains("Button btRepeat: Repeat [disabled]", tablet.Screen);
+
+                tablet.Do("tap lbGuestUp", "item menuLayout 0", "item lbDrawerOrder 7", "tap btRepeat", "tap lbQuantity1", "tap lbFinish");
+                Assert.Equal(2, Tablet.Read<Job>(Tablet.Service().GetTableJob(2)).TicketList.Values.SelectMany(t => t.OrderList.Values).Count(o => o.GuestName == "2"));
             }
         }
 

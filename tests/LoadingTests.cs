@@ -50,6 +50,7 @@ namespace SmileTablet.Tests
                 Assert.Contains("LinearLayout loginBox", screen);
                 Assert.Contains("toast: Welcome BEN", tablet.Do("type inPin 2222", "tap btLogin"));
                 Assert.StartsWith("[MainActivity] SmileTablet - BEN ** DEMO **", tablet.Screen);
+                Assert.Contains("toast: Add Fried Rice", tablet.Do("tap lbFinish", "tap btNewTogo", "tap btCancel", "item menuLayout 0", "item menuLayout 1"));
             }
             using (Tablet tablet = new Tablet())
             {

@@ -87,6 +87,9 @@ namespace SmileTablet.Tests
                 Assert.Contains("#0: Beef Noodle Soup", tablet.Part("menuLayout"));
                 Assert.DoesNotContain("choiceLayout", screen);
                 Assert.Contains("TextView lbLastOrder: 01 : Beef Noodle Soup", screen);
+
+                tablet.Do("item menuLayout 0", "item choiceChoiceList 1", "tap choiceBTOK", "tap lbHome", "item menuLayout 1", "item menuLayout 0");
+                Assert.Contains("TextView lbLastOrder: 02 : Green Tea", tablet.Screen);
             }
         }
 
@@ -134,6 +137,9 @@ namespace SmileTablet.Tests
                 tablet.Do("tap btCancel", "tap btChoiceOK", "tap btDrawerToggle");
                 Assert.Contains("#0: 01: Beef Noodle Soup | NEW | Thin, Add Cheese $0.75, No Onion, Less Salt\\nCmt: spicy\\nExtra: sauce=$1.25 | $11.50", tablet.Part("lbDrawerOrder"));
                 Assert.Contains("TextView lbTotal: Total: $11.50", tablet.Screen);
+
+                tablet.Do("hold lbDrawerOrder 0", "tap lbModifier", "type FoodModifier_Extra ", "type FoodModifier_ExtraAmount ", "tap btOK", "tap btChoiceOK", "tap btDrawerToggle");
+                Assert.Contains("#0: 01: Beef Noodle Soup | NEW | Thin, Add Cheese $0.75, No Onion, Less Salt\\nCmt: spicy | $10.25", tablet.Part("lbDrawerOrder"));
             }
         }
 

@@ -46,6 +46,11 @@ namespace SmileTablet.Tests
                 screen = tablet.Do("type inPin 9999", "tap btLogin");
                 Assert.Contains("toast: Log In Failed", screen);
                 Assert.Contains("LinearLayout loginBox", screen);
+
+                tablet.ServerFails();
+                screen = tablet.Do("type inPin 1111", "tap btLogin");
+                Assert.Contains("toast: Log In Failed: Server was unable to process request.", screen);
+                Assert.Contains("LinearLayout loginBox", screen);
             }
         }
 

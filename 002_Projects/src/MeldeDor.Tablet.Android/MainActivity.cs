@@ -712,6 +712,7 @@ namespace TeldaNor.MeldeDor.Tablet
 					CurrentJob = new Job();
 					CurrentJob.ClientID = 0;
 					CurrentJob.JobID = string.Empty;
+					CurrentJob.TableName = string.Empty;
 				}
 				
 				this.RunOnUiThread (() => {
@@ -988,6 +989,9 @@ namespace TeldaNor.MeldeDor.Tablet
 						} catch (System.Net.WebException) {
 							Toast.MakeText (this, "Connection Error: Check WiFi", ToastLength.Long).Show ();
 							return;
+						} catch (Exception ex) {
+							Toast.MakeText (this, "Log In Failed: " + ex.Message, ToastLength.Long).Show ();
+							return;
 						}
 						
 						if (clockid > 0) {
@@ -1173,6 +1177,9 @@ namespace TeldaNor.MeldeDor.Tablet
 				OrderItem.OrderTypeID = (int) AppDomain.CurrentDomain.GetData(Current.ORDERTYPE);
 				OrderItem.GuestName = lbGuestNum.Text;
 				OrderItem.OrderChoiceList.Clear();
+				OrderItem.OrderComment = string.Empty;
+				OrderItem.ExtraText = string.Empty;
+				OrderItem.ExtraAmount = 0;
 			} else {
 				OrderItem = new TeldaNor.MeldeDor.Library.Android.Objects.Order();
 				OrderItem.NewKeyID(true);
@@ -1311,7 +1318,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		}
 		
 		void lbPreTicket_Click(object sender, EventArgs e) {
-			if (CurrentJob.TicketList.Count > 1) {
+			if (CurrentJob != null && CurrentJob.TicketList.Count > 1) {
 				string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 				ArrayList ticketindex = (ArrayList) AppDomain.CurrentDomain.GetData(Current.TICKETINDEX);
 				int currentindex = ticketindex.IndexOf(currentticketid);
@@ -1328,7 +1335,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		}
 		
 		void lbNextTicket_Click(object sender, EventArgs e) {
-			if (CurrentJob.TicketList.Count > 1) {
+			if (CurrentJob != null && CurrentJob.TicketList.Count > 1) {
 				string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 				ArrayList ticketindex = (ArrayList) AppDomain.CurrentDomain.GetData(Current.TICKETINDEX);
 				int currentindex = ticketindex.IndexOf(currentticketid);
@@ -1562,6 +1569,12 @@ namespace TeldaNor.MeldeDor.Tablet
 					choiceselectadapter.ChoiceSelected.Add (foodchoiceopt.ChoiceOptionID, (int[]) choiceint.ToArray (typeof(int)));
 				}
 				
+				foreach (OrderChoice choiceitem in orderdata.OrderChoiceList.Values) {
+					if (choiceitem.ChoiceTypeID == 0 && !modifierselected.OrderChoiceList.ContainsKey (choiceitem.OrderChoiceID)) {
+						modifierselected.OrderChoiceList.Add (choiceitem.OrderChoiceID, choiceitem);
+					}
+				}
+				
 				if (orderdata.OrderComment.Trim().Length > 0) {
 					modifierselected.OrderComment = orderdata.OrderComment;
 				}
@@ -1577,6 +1590,10 @@ namespace TeldaNor.MeldeDor.Tablet
 				AppDomain.CurrentDomain.SetData ("choiceselected", choiceselectadapter.ChoiceSelected);
 				AppDomain.CurrentDomain.SetData ("modifierselected", modifierselected);
 			} else {
+				AppDomain.CurrentDomain.SetData ("choiceselected", null);
+				AppDomain.CurrentDomain.SetData ("modifierselected", new Order());
+				AppDomain.CurrentDomain.SetData (Current.ORDER, null);
+				
 				foreach (FoodChoiceOption foodchoiceopt in foodmenu.FoodList [foodid].FoodChoiceOptionList.Values) {				
 					if (foodchoiceopt.ChoiceRequire) {
 						choiceidlist.Add (foodchoiceopt.ChoiceOptionID);

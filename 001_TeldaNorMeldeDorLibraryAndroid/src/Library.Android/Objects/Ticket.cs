@@ -153,6 +153,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
             order.DisplayFoodPrice = this.OrderList[orderid].DisplayFoodPrice;
             order.UserClockID = this.OrderList[orderid].UserClockID;
             order.OrderTypeID = this.OrderList[orderid].OrderTypeID;
+            order.GuestName = this.OrderList[orderid].GuestName;
             order.EmployeesID = this.OrderList[orderid].EmployeesID;
             order.ClientID = ClientConfig.GetClientID();
             order.FoodID = this.OrderList[orderid].FoodID;

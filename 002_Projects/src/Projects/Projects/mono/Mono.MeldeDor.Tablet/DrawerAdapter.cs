@@ -141,6 +141,11 @@ namespace TeldaNor.MeldeDor.Tablet
             groupitems.Clear();
             orderitems.Clear();
 
+            if (cjob == null || ticketid != (string)AppDomain.CurrentDomain.GetData(Current.TICKET))
+            {
+                SelectedItems.Clear();
+            }
+
             if (cjob != null)
             {
                 ticketid = (string)AppDomain.CurrentDomain.GetData(Current.TICKET);
