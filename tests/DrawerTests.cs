@@ -51,6 +51,7 @@ namespace SmileTablet.Tests
 
                 tablet.Do("tap lbNextTicket");
                 Assert.Contains("TextView lbTicketShowBottom: 2 / 2", tablet.Screen);
+                Assert.Contains("TextView lbTotal: Total: $8.00", tablet.Screen);
                 Assert.Contains("#0: 01: Fried Rice | $8.00\n      #1: 02: Cola [struck] | VOID | $2.50 [struck]", tablet.Part("lbDrawerOrder"));
                 Assert.Contains("TextView lbTicketShowBottom: 2 / 2", tablet.Do("tap lbNextTicket"));
 

@@ -1329,6 +1329,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				AppDomain.CurrentDomain.SetData (Current.TICKET, CurrentJob.TicketList[(string) ticketindex[currentindex - 1]].TicketID);
 				
 				lbTicketShowBottom.Text = string.Format ("{0} / {1}", currentindex, ticketindex.Count);
+				lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[currentindex - 1]].GrandTotal);
 				draweradpt.SetData (this.CurrentJob);
 				draweradpt.NotifyDataSetChanged();
 			}
@@ -1345,6 +1346,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				
 				AppDomain.CurrentDomain.SetData (Current.TICKET, CurrentJob.TicketList[(string) ticketindex[currentindex + 1]].TicketID);
 				lbTicketShowBottom.Text = string.Format ("{0} / {1}", currentindex + 2, ticketindex.Count);
+				lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[currentindex + 1]].GrandTotal);
 				draweradpt.SetData (this.CurrentJob);
 				draweradpt.NotifyDataSetChanged();
 			}
