@@ -1307,7 +1307,6 @@ namespace TeldaNor.MeldeDor.Tablet
 		void choiceBtCancel_Click(object sender, EventArgs e) {
 			
 			AppDomain.CurrentDomain.SetData ("choiceselected", null);
-			AppDomain.CurrentDomain.SetData ("modifierselected", new Order());
 			AppDomain.CurrentDomain.SetData (Current.ORDER, null);
 			
 			lbFoodName.Text = string.Empty;
@@ -1561,10 +1560,6 @@ namespace TeldaNor.MeldeDor.Tablet
 					foreach (OrderChoice choiceitem in orderdata.OrderChoiceList.Values) {
 						if (foodchoiceopt.FoodChoiceList.ContainsKey(choiceitem.ChoiceID)) {
 							choiceint.Add (choiceitem.ChoiceID);
-						}
-						
-						if (choiceitem.ChoiceTypeID == 0 && !modifierselected.OrderChoiceList.ContainsKey (choiceitem.OrderChoiceID)) {
-							modifierselected.OrderChoiceList.Add (choiceitem.OrderChoiceID, choiceitem);
 						}
 					}
 					
