@@ -61,6 +61,15 @@ namespace SmileTablet.Tests
 
                 tablet.Do("item lbDrawerOrder 0", "tap lbNextTicket", "tap btDelete");
                 Assert.Contains("#0: 01: Fried Rice | $8.00\n      #1: 02: Cola [struck]", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("tap lbPreTicket", "tap btDrawerToggle", "item menuLayout 1", "item menuLayout 0", "tap btDrawerToggle", "hold lbDrawerOrder 2",
+                    "tap btDrawerToggle", "tap lbNextTicket", "tap btDrawerToggle", "tap btChoiceOK", "tap btDrawerToggle");
+                Assert.Contains("TextView lbTicketShowBottom: 1 / 2", tablet.Screen);
+                Assert.Contains("#2: 03: Green Tea | NEW | $2.00", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("tap lbFinish", "tap lbNextTicket");
+                Assert.Contains("TextView lbTicketShowBottom: 1 / 1", tablet.Screen);
+                Assert.DoesNotContain("#0:", tablet.Part("lbDrawerOrder"));
             }
         }
 

@@ -88,6 +88,11 @@ namespace SmileTablet.Tests
             Assert.Equal(5, choices.Select(c => c.OrderChoiceID).Distinct().Count());
             // (8 + 1 - 1 + 5) * 2 * 3 / 4
             Assert.Equal(19.50m, TicketOf(order).CalculatePrice());
+
+            Order halved = NewOrder("Tea", 8m);
+            halved.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 1, "Half", "", 2m, "/", 1, OrderChoice.OrderChoiceStatusValue.A, 1);
+            halved.InsertOrderChoice(OrderChoice.OrderChoiceTypeValue.Option, 2, "Double", "", 2m, "*", 1, OrderChoice.OrderChoiceStatusValue.A, 2);
+            Assert.Equal(8m, TicketOf(halved).CalculatePrice());
         }
 
         [Fact]

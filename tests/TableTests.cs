@@ -236,6 +236,7 @@ namespace SmileTablet.Tests
             using (Tablet tablet = new Tablet())
             {
                 tablet.OpenTable();
+                tablet.Do("item menuLayout 0", "item menuLayout 1", "tap btDrawerToggle", "item lbDrawerOrder 0");
 
                 string screen = tablet.Do("menu 1");
 
@@ -243,6 +244,7 @@ namespace SmileTablet.Tests
                 Assert.Contains("LinearLayout loginBox", screen);
                 Assert.Contains("TextView lbFinish: Hi!", screen);
                 Assert.Contains("TextView lbTableShow: \n", screen);
+                Assert.Contains("Button btDelete: Delete [disabled]", screen);
             }
         }
     }

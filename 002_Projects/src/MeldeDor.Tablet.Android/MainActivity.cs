@@ -1317,7 +1317,8 @@ namespace TeldaNor.MeldeDor.Tablet
 		}
 		
 		void lbPreTicket_Click(object sender, EventArgs e) {
-			if (CurrentJob != null && CurrentJob.TicketList.Count > 1) {
+			AppState currentstate = (AppState) AppDomain.CurrentDomain.GetData(Current.STATE);
+			if (rlChoice.Visibility != ViewStates.Visible && (currentstate == AppState.NewOrderDineIn || currentstate == AppState.NewOrderToGo || currentstate == AppState.EditOrderDineIn || currentstate == AppState.EditOrderToGo) && CurrentJob.TicketList.Count > 1) {
 				string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 				ArrayList ticketindex = (ArrayList) AppDomain.CurrentDomain.GetData(Current.TICKETINDEX);
 				int currentindex = ticketindex.IndexOf(currentticketid);
@@ -1335,7 +1336,8 @@ namespace TeldaNor.MeldeDor.Tablet
 		}
 		
 		void lbNextTicket_Click(object sender, EventArgs e) {
-			if (CurrentJob != null && CurrentJob.TicketList.Count > 1) {
+			AppState currentstate = (AppState) AppDomain.CurrentDomain.GetData(Current.STATE);
+			if (rlChoice.Visibility != ViewStates.Visible && (currentstate == AppState.NewOrderDineIn || currentstate == AppState.NewOrderToGo || currentstate == AppState.EditOrderDineIn || currentstate == AppState.EditOrderToGo) && CurrentJob.TicketList.Count > 1) {
 				string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 				ArrayList ticketindex = (ArrayList) AppDomain.CurrentDomain.GetData(Current.TICKETINDEX);
 				int currentindex = ticketindex.IndexOf(currentticketid);
@@ -1723,6 +1725,10 @@ namespace TeldaNor.MeldeDor.Tablet
 			this.lbTableShow.Text = string.Empty;
 			this.lbTotal.Text = string.Empty;
 			this.lbTicketShowBottom.Text = "1 / 1";
+			this.btSetFirstCourse.Enabled = false;
+			this.btHoldOrder.Enabled = false;
+			this.btRepeat.Enabled = false;
+			this.btDelete.Enabled = false;
 			
 			AppDomain.CurrentDomain.SetData (Current.STATE, AppState.Free);
 			

@@ -250,7 +250,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
                         // Set Price Multiply (lets you recalculate every time)
                         if (choice.PriceMultiply > 0 && choice.PriceMultiply != 1) {
                             // First Multiply (*)
-                            if (order.PriceMultiply >= 1) {
+                            if (order.PriceMultiply > 0) {
                                 order.PriceMultiply = order.PriceMultiply * choice.PriceMultiply;
                             }
                             // Be Replaced (=)
