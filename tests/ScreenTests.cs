@@ -20,6 +20,7 @@ namespace SmileTablet.Tests
                 string screen = tablet.Do("type inTableSize", "tap btOK");
                 Assert.Contains("toast: Enter the party size", screen);
                 Assert.Contains("-- dialog: Table & Size\n  EditText inTableSize: \n", screen);
+                Assert.Contains("toast: Enter the party size", tablet.Do("type inTableSize 99999999999", "tap btOK"));
                 Assert.DoesNotContain("crash:", screen);
                 tablet.Do("type inTableSize 5", "tap btOK");
                 Assert.Contains("EditText inTableSize: 5", tablet.Do("tap lbTicketShow"));

@@ -43,12 +43,13 @@ namespace TeldaNor.MeldeDor.Tablet
 
         void btOK_Click(object sender, EventArgs e)
         {
-            if (inTableSize.Text.Trim().Length == 0)
+            int size;
+            if (inTableSize.Text.Trim().Length == 0 || !int.TryParse(inTableSize.Text, out size))
             {
                 Toast.MakeText(context, "Enter the party size", ToastLength.Short).Show();
                 return;
             }
-            Size = Convert.ToInt32(inTableSize.Text);
+            Size = size;
             SelectOnly = true;
             DialogResult = true;
             Dismiss();
