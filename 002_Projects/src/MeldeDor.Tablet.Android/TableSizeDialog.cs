@@ -44,7 +44,7 @@ namespace TeldaNor.MeldeDor.Tablet
         void btOK_Click(object sender, EventArgs e)
         {
             int size;
-            if (inTableSize.Text.Trim().Length == 0 || !int.TryParse(inTableSize.Text, out size))
+            if (!int.TryParse(inTableSize.Text, out size))
             {
                 Toast.MakeText(context, "Enter the party size", ToastLength.Short).Show();
                 return;
