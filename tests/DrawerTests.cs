@@ -70,6 +70,10 @@ namespace SmileTablet.Tests
                 tablet.Do("tap lbFinish", "tap lbNextTicket");
                 Assert.Contains("TextView lbTicketShowBottom: 1 / 1", tablet.Screen);
                 Assert.DoesNotContain("#0:", tablet.Part("lbDrawerOrder"));
+
+                tablet.Do("item tableArea 1", "tap lbNextTicket", "tap btDrawerToggle", "item menuLayout 0", "item menuLayout 1", "tap btDrawerToggle", "item lbDrawerOrder 2",
+                    "tap btHoldOrder", "type holdtimedialog_custom 0", "tap holdtimedialog_btok", "tap lbFinish", "item tableArea 1", "tap lbNextTicket");
+                Assert.Contains("#2: 03: Fried Rice | $8.00", tablet.Part("lbDrawerOrder"));
             }
         }
 

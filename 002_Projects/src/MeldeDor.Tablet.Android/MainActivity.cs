@@ -1327,6 +1327,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				}
 				
 				AppDomain.CurrentDomain.SetData (Current.TICKET, CurrentJob.TicketList[(string) ticketindex[currentindex - 1]].TicketID);
+				CurrentJob.BindFoodList(CurrentJob.TicketList[(string) ticketindex[currentindex - 1]].TicketID);
 				
 				lbTicketShowBottom.Text = string.Format ("{0} / {1}", currentindex, ticketindex.Count);
 				lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[currentindex - 1]].GrandTotal);
@@ -1346,6 +1347,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				}
 				
 				AppDomain.CurrentDomain.SetData (Current.TICKET, CurrentJob.TicketList[(string) ticketindex[currentindex + 1]].TicketID);
+				CurrentJob.BindFoodList(CurrentJob.TicketList[(string) ticketindex[currentindex + 1]].TicketID);
 				lbTicketShowBottom.Text = string.Format ("{0} / {1}", currentindex + 2, ticketindex.Count);
 				lbTotal.Text = string.Format("Total: ${0}", CurrentJob.TicketList[(string) ticketindex[currentindex + 1]].GrandTotal);
 				draweradpt.SetData (this.CurrentJob);
