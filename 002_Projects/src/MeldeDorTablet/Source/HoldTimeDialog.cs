@@ -99,7 +99,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			DateTime dt = DateTime.Now;
 			
 			int minutes;
-			if(inHoldCustom.Text.Trim().Length == 0 || !int.TryParse(inHoldCustom.Text, out minutes))
+			if(!int.TryParse(inHoldCustom.Text, out minutes))
 			{
 				Toast.MakeText(context, "Click hold time button or enter custom minute", ToastLength.Short).Show();
 				return;
