@@ -318,9 +318,9 @@ namespace TeldaNor.MeldeDor.Tablet
                 }
                 else
                 {
-                    using (Stream outStreamM = this.OpenFileInput("menu.obj"))
+                    using (Stream inStreamM = this.OpenFileInput("menu.obj"))
                     {
-                        menu = Serializer.Deserialize<FoodMenu>(outStreamM);
+                        menu = Serializer.Deserialize<FoodMenu>(inStreamM);
                     }
 
                     Thread.Sleep(500);

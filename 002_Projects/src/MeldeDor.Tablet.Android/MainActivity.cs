@@ -260,7 +260,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			btDelete.Enabled = false;
 
 			glTableFloor = FindViewById<Gallery> (Resource.Id.glTopLevel);
-			glTableFloor.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(glTableFloor_ItemClick);
+			glTableFloor.ItemSelected += new EventHandler<AdapterView.ItemSelectedEventArgs>(glTableFloor_ItemSelected);
 			
 			gvTable = FindViewById<GridView> (Resource.Id.tableArea);
 			gvTable.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(gvTable_ItemClick);
@@ -362,7 +362,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			}
 		}
 		
-		void glTableFloor_ItemClick(object sender, AdapterView.ItemSelectedEventArgs args) {
+		void glTableFloor_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs args) {
 			lbFloorName.Text = (string) args.View.Tag;
 			AppDomain.CurrentDomain.SetData (Current.FLOOR, System.Convert.ToInt32 (args.Id));
 			
@@ -1821,16 +1821,16 @@ namespace TeldaNor.MeldeDor.Tablet
 		private void GetFoodSetID ()
 		{
 			try {
-				CoreTabletService clocktest = new CoreTabletService ();
-				clocktest.Url = string.Format ("http://{0}:9098/Tablet", AppDomain.CurrentDomain.GetData (Current.SERVERIP));
-				int tfoodset = clocktest.GetFoodSetID ();
-				clocktest.Dispose ();
+				CoreTabletService foodsetsrv = new CoreTabletService ();
+				foodsetsrv.Url = string.Format ("http://{0}:9098/Tablet", AppDomain.CurrentDomain.GetData (Current.SERVERIP));
+				int tfoodset = foodsetsrv.GetFoodSetID ();
+				foodsetsrv.Dispose ();
 				
 				if (tfoodset == 0) {
 					throw new Exception("foodset=0");
 				}
 				
-				AppDomain.CurrentDomain.SetData (Current.FOODSET, clocktest.GetFoodSetID ());
+				AppDomain.CurrentDomain.SetData (Current.FOODSET, foodsetsrv.GetFoodSetID ());
 			} catch {
 				if (AppDomain.CurrentDomain.GetData (Current.FOODSET) == null) {
 					foreach (FoodSet foodsetitem in foodmenu.FoodSetList.Values) {

@@ -28,7 +28,7 @@ namespace TeldaNor.MeldeDor.Tablet
 
             AddContentView(v, new ViewGroup.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.FillParent));
             this.SetCanceledOnTouchOutside(false);
-            this.CancelEvent +=  ChoiceDialog_Cancel;
+            this.CancelEvent +=  RemoveDialog_Cancel;
 
             inManagerPWD = (EditText)v.FindViewById(Resource.Id.txManagerPWD);
             TextView btOK = (TextView)v.FindViewById(Resource.Id.btOK);
@@ -48,7 +48,7 @@ namespace TeldaNor.MeldeDor.Tablet
             this.Dismiss();
         }
 
-        void ChoiceDialog_Cancel(object sender, EventArgs e)
+        void RemoveDialog_Cancel(object sender, EventArgs e)
         {
             Dispose();
         }

@@ -12,20 +12,20 @@ namespace TeldaNor.MeldeDor.Library.Android
         public static string GetKeyID(string keytype, bool usesettlement)
         {
 
-            int y = 0;
+            int keyid = 0;
             try
             {
-                y = (int)AppDomain.CurrentDomain.GetData("keyid");
+                keyid = (int)AppDomain.CurrentDomain.GetData("keyid");
                 
             }
             catch
             {
             }
 
-            y++;
-            AppDomain.CurrentDomain.SetData("keyid",y );
+            keyid++;
+            AppDomain.CurrentDomain.SetData("keyid",keyid );
 
-            return y.ToString();
+            return keyid.ToString();
         }
     }
 }

@@ -282,9 +282,9 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects
                                 }
                                 else
                                 {
-                                    DateTime time2 = Convert.ToDateTime(order.HoldPrintTime);
-                                    int num = Convert.ToInt32(time2.Subtract(now).TotalMinutes);
-                                    if (num < 1)
+                                    DateTime holdtime = Convert.ToDateTime(order.HoldPrintTime);
+                                    int minutes = Convert.ToInt32(holdtime.Subtract(now).TotalMinutes);
+                                    if (minutes < 1)
                                     {
                                         if (!order.InMemory)
                                         {
@@ -301,7 +301,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects
                                         {
                                             order.KitchenPrintStatus = "W";
                                         }
-                                        order.DisplayFoodInfo = string.Format("HOLD {0} mins", num);
+                                        order.DisplayFoodInfo = string.Format("HOLD {0} mins", minutes);
                                     }
                                 }
                             }
