@@ -72,7 +72,7 @@ namespace TeldaNor.MeldeDor.Tablet
                 tv.Text = fc.ChoiceName;
             }
 
-            tv.Tag = (Java.Lang.Object)fc.ChoiceID;
+            tv.Tag = fc.ChoiceID;
 
             return tv;
         }

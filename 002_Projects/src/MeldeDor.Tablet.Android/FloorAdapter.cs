@@ -54,9 +54,9 @@ namespace TeldaNor.MeldeDor.Tablet
             ImageView iv = new ImageView(context);
 
             Bitmap bitmap;
-            if (File.Exists(string.Format("{0}/floor-{1}.png",Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, (int)flooritems[position])))
+            if (File.Exists(string.Format("{0}/floor-{1}.png",Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, flooritems[position])))
             {
-                bitmap = BitmapFactory.DecodeFile(string.Format("{0}/floor-{1}.png", Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, (int)flooritems[position]));
+                bitmap = BitmapFactory.DecodeFile(string.Format("{0}/floor-{1}.png", Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, flooritems[position]));
             }
             else
             {

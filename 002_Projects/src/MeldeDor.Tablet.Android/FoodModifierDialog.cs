@@ -174,7 +174,7 @@ namespace TeldaNor.MeldeDor.Tablet
 							prefix = "Add ";
 							if(foodmenu.FoodModifierList[choiceid].ChoicePrice > 0)
 							{
-								additionalprice = string.Format(" {0:c}", (decimal)foodmenu.FoodModifierList[choiceid].ChoicePrice);
+								additionalprice = string.Format(" {0:c}", foodmenu.FoodModifierList[choiceid].ChoicePrice);
 							}
 							break;
 						case 3:

@@ -94,8 +94,6 @@ namespace TeldaNor.MeldeDor.Tablet
 
 		void btOK_Click (object sender, EventArgs e)
 		{
-			string table = (string)AppDomain.CurrentDomain.GetData(Current.TICKET);
-			
 			DateTime dt = DateTime.Now;
 			
 			int minutes;

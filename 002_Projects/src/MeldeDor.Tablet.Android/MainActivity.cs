@@ -1181,7 +1181,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				OrderItem.ExtraText = string.Empty;
 				OrderItem.ExtraAmount = 0;
 			} else {
-				OrderItem = new TeldaNor.MeldeDor.Library.Android.Objects.Order();
+				OrderItem = new Order();
 				OrderItem.NewKeyID(true);
 				
 				OrderItem.DisplayFoodName = foodmenu.FoodList[foodid].FoodName;
@@ -1241,7 +1241,7 @@ namespace TeldaNor.MeldeDor.Tablet
 					foreach (int choiceid in choiceselected[coptid]) {
 						FoodChoice foodchoiceitem = foodmenu.FoodList[foodid].FoodChoiceOptionList[coptid].FoodChoiceList[choiceid];
 						
-						OrderItem.InsertOrderChoice ((OrderChoice.OrderChoiceTypeValue) Enum.ToObject (typeof(OrderChoice.OrderChoiceTypeValue), foodchoiceitem.ChoiceTypeID),
+						OrderItem.InsertOrderChoice ((OrderChoice.OrderChoiceTypeValue) foodchoiceitem.ChoiceTypeID,
 							foodchoiceitem.ChoiceID,
 							foodchoiceitem.ChoiceName,
 							foodchoiceitem.ChoiceNameAlt,
@@ -1283,7 +1283,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			lvChoiceGroup.Adapter = null;
 			
 			if (currentorderid == null || currentorderid.Length == 0) {
-				CurrentJob.TicketList[currentticketid].InsertOrder(OrderItem, TeldaNor.MeldeDor.Library.Android.Objects.Order.OrderStatusValue.A);
+				CurrentJob.TicketList[currentticketid].InsertOrder(OrderItem, Order.OrderStatusValue.A);
 			}
 			
 			CurrentJob.BindFoodList(currentticketid);
@@ -1436,8 +1436,6 @@ namespace TeldaNor.MeldeDor.Tablet
 		}
 		
 		void btRepeat_Click(object sender, EventArgs e) {
-			int ordersize = CurrentJob.TicketList[(string) AppDomain.CurrentDomain.GetData("currentticketid")].OrderList.Count;
-			
 			QuantityDialog quantitydialog = new QuantityDialog(this);
 			quantitydialog.SetTitle("Please Select Quantity");
 			quantitydialog.DismissEvent +=new EventHandler(quantitydialog_DismissEvent);
@@ -1664,7 +1662,6 @@ namespace TeldaNor.MeldeDor.Tablet
 				} else {
 					AppDomain.CurrentDomain.SetData ("currentcoptid", System.Convert.ToInt32 (choice.ChoiceOptionList [0]));
 		
-					FoodMenu foodmenu = (FoodMenu) AppDomain.CurrentDomain.GetData ("foodmenu");
 					FoodChoiceOption foodchoiceopt = foodmenu.FoodList [(int) AppDomain.CurrentDomain.GetData ("currentfoodid")].FoodChoiceOptionList [System.Convert.ToInt32 (choice.ChoiceOptionList [0])];
 	
 					ChoiceDialog dialogchoice = new ChoiceDialog (this, Android.Resource.Style.ThemeDialog);

@@ -98,7 +98,7 @@ namespace TeldaNor.MeldeDor.Tablet
                 ll.SetBackgroundColor(Color.ParseColor("#330000ff"));
             }
 
-            if (((int)this.context.Resources.Configuration.ScreenLayout & (int)Android.Content.Res.ScreenLayout.SizeMask) == (int)Android.Content.Res.ScreenLayout.SizeLarge)
+            if ((this.context.Resources.Configuration.ScreenLayout & Android.Content.Res.ScreenLayout.SizeMask) == Android.Content.Res.ScreenLayout.SizeLarge)
             {
                 if (tx.Text.Length > 8)
                 {

@@ -1,5 +1,4 @@
 using ProtoBuf;
-using RefTicket = TeldaNor.MeldeDor.Library.Android.Objects.Ticket;
 
 namespace TeldaNor.MeldeDor.Library.Android.Objects
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using ProtoBuf;
 
-using RefFood = TeldaNor.MeldeDor.Library.Android.Objects.Food;
-
 namespace TeldaNor.MeldeDor.Library.Android.Objects
 {
     [ProtoContract]

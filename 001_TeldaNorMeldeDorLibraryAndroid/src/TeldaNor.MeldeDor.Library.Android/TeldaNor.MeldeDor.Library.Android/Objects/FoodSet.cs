@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 using ProtoBuf;
 
-using RefFoodCategory = TeldaNor.MeldeDor.Library.Android.Objects.FoodCategory;
-
 namespace TeldaNor.MeldeDor.Library.Android.Objects
 {
     [ProtoContract]

@@ -278,7 +278,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects
                             {
                                 if (order.HoldPrintTime == "-1")
                                 {
-                                    order.DisplayFoodInfo = string.Format("HOLD Unlimit", new object[0]);
+                                    order.DisplayFoodInfo = "HOLD Unlimit";
                                 }
                                 else
                                 {

@@ -193,7 +193,7 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
 
             // Add Choices
             foreach (OrderChoice oc in this.OrderList[orderid].OrderChoiceList.Values) {
-                order.InsertOrderChoice((OrderChoice.OrderChoiceTypeValue)Enum.ToObject(typeof(OrderChoice.OrderChoiceTypeValue), oc.ChoiceTypeID),
+                order.InsertOrderChoice((OrderChoice.OrderChoiceTypeValue)oc.ChoiceTypeID,
                                         oc.ChoiceID, oc.ChoiceName, oc.ChoiceNameAlt, oc.ChoicePrice, string.Empty, oc.PrefixID,
                                         OrderChoice.OrderChoiceStatusValue.A, oc.ChoiceSort, oc.PriceMultiply);
             }
