@@ -81,7 +81,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		
 		void lvChoice_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
-			FoodMenu foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu");
+			FoodMenu foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU);
 			
 			if(choiceadpt.SelectedItems.ContainsKey(Convert.ToInt32(e.Id)))
 			{
@@ -153,7 +153,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				return;
 			}
 			
-			FoodMenu foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu");
+			FoodMenu foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU);
 			if(choiceadpt!=null)
 			{
 				ModifierSelected.OrderChoiceList.Clear();
@@ -253,7 +253,7 @@ namespace TeldaNor.MeldeDor.Tablet
 							lbTextModifier.Text += "Sub ";
 							break;
 					}
-					lbTextModifier.Text += ((FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu")).FoodModifierList[choice.ChoiceID].ChoiceName;
+					lbTextModifier.Text += ((FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU)).FoodModifierList[choice.ChoiceID].ChoiceName;
 					
 					choiceadpt.SelectedItems.Add(choice.ChoiceID, choice.PrefixID);
 				}

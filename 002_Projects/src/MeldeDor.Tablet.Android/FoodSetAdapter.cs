@@ -20,7 +20,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		public FoodSetAdapter(Context c)
 		{
 			context = c;
-			foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu");
+			foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU);
 			foodsetitems = new ArrayList();
 			
 			foreach(FoodSet foodset in foodmenu.FoodSetList.Values)

@@ -327,7 +327,7 @@ namespace TeldaNor.MeldeDor.Tablet
                     RunOnUiThread(() => { progresstext.Text = "Menu Loaded..."; });
                 }
 
-                AppDomain.CurrentDomain.SetData("foodmenu", menu);
+                AppDomain.CurrentDomain.SetData(Current.MENU, menu);
                 Thread.Sleep(500);
                 RunOnUiThread(() => { progresstext.Text = "Menu Saved..."; });
 

@@ -636,7 +636,7 @@ namespace TeldaNor.MeldeDor.Tablet
 					
 					if (CurrentJob.ClientID == 0) {
 						CurrentJob.TableID = tableid;
-						CurrentJob.TableName = "Table " + foodmenu.FloorList[((int) AppDomain.CurrentDomain.GetData ("currentfloorid"))].TableList[CurrentJob.TableID].TableName;
+						CurrentJob.TableName = "Table " + foodmenu.FloorList[((int) AppDomain.CurrentDomain.GetData (Current.FLOOR))].TableList[CurrentJob.TableID].TableName;
 						lbTableShow.Text = CurrentJob.TableName;
 
 						btNewOrder_Click(null, null);
@@ -902,7 +902,7 @@ namespace TeldaNor.MeldeDor.Tablet
 					ToGoNameDialog togonamedialog = new ToGoNameDialog(this);
 					togonamedialog.SetTitle("Guest Name");
 					
-					if (CurrentJob.OrderTypeID == 2 && CurrentJob.TableName.Length > 0) {
+					if (CurrentJob.OrderTypeID == (int) Order.OrderTypeValue.TogoWaiting && CurrentJob.TableName.Length > 0) {
 						togonamedialog.SetName(CurrentJob.TableName);
 					}
 					
@@ -1024,12 +1024,12 @@ namespace TeldaNor.MeldeDor.Tablet
 			AppState currentstate = (AppState) AppDomain.CurrentDomain.GetData(Current.STATE);
 			switch (currentstate) {
 				case AppState.Table:
-					CurrentJob.OrderTypeID = 1;
+					CurrentJob.OrderTypeID = (int) Order.OrderTypeValue.DineIn;
 					lbTableShowTop.Text = "DineIn";
 					CurrentJob.GuestType = "D";
 					break;
 				case AppState.ToGo:
-					CurrentJob.OrderTypeID = 2;
+					CurrentJob.OrderTypeID = (int) Order.OrderTypeValue.TogoWaiting;
 					lbTableShowTop.Text = "ToGo";
 					CurrentJob.GuestType = "CR";
 					break;
@@ -1058,7 +1058,7 @@ namespace TeldaNor.MeldeDor.Tablet
 
 			lbGuestNum.Text = "1";
 			
-			if (CurrentJob.OrderTypeID == 1) {
+			if (CurrentJob.OrderTypeID == (int) Order.OrderTypeValue.DineIn) {
 				AppDomain.CurrentDomain.SetData (Current.STATE, AppState.NewOrderDineIn);
 			} else {
 				AppDomain.CurrentDomain.SetData (Current.STATE, AppState.NewOrderToGo);
@@ -1445,7 +1445,7 @@ namespace TeldaNor.MeldeDor.Tablet
 		void quantitydialog_DismissEvent(object sender, EventArgs e) {
 			QuantityDialog quantitydialog = (QuantityDialog) sender;
 			
-			string currentticketid = (string) AppDomain.CurrentDomain.GetData("currentticketid");
+			string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 			
 			string neworderstr = string.Empty;
 			int hsize = quantitydialog.Quantity;
@@ -1569,7 +1569,7 @@ namespace TeldaNor.MeldeDor.Tablet
 				}
 				
 				foreach (OrderChoice choiceitem in orderdata.OrderChoiceList.Values) {
-					if (choiceitem.ChoiceTypeID == 0 && !modifierselected.OrderChoiceList.ContainsKey (choiceitem.OrderChoiceID)) {
+					if (choiceitem.ChoiceTypeID == (int) OrderChoice.OrderChoiceTypeValue.Modifier && !modifierselected.OrderChoiceList.ContainsKey (choiceitem.OrderChoiceID)) {
 						modifierselected.OrderChoiceList.Add (choiceitem.OrderChoiceID, choiceitem);
 					}
 				}
@@ -1629,7 +1629,7 @@ namespace TeldaNor.MeldeDor.Tablet
 			ChoiceDialog choice = (ChoiceDialog) sender;
 			
 			if (choice.DialogResult) {
-				choice.ChoiceOptionList.Remove (AppDomain.CurrentDomain.GetData ("currentcoptid"));
+				choice.ChoiceOptionList.Remove (AppDomain.CurrentDomain.GetData (Current.CHOICEOPTION));
 		
 				if (choice.ChoiceOptionList.Count == 0) {
 					ChoiceOptionAdapter choiceselectadapter = (ChoiceOptionAdapter) lvChoiceGroup.Adapter;
@@ -1660,9 +1660,9 @@ namespace TeldaNor.MeldeDor.Tablet
 					
 					choiceselectadapter.NotifyDataSetChanged ();
 				} else {
-					AppDomain.CurrentDomain.SetData ("currentcoptid", System.Convert.ToInt32 (choice.ChoiceOptionList [0]));
+					AppDomain.CurrentDomain.SetData (Current.CHOICEOPTION, System.Convert.ToInt32 (choice.ChoiceOptionList [0]));
 		
-					FoodChoiceOption foodchoiceopt = foodmenu.FoodList [(int) AppDomain.CurrentDomain.GetData ("currentfoodid")].FoodChoiceOptionList [System.Convert.ToInt32 (choice.ChoiceOptionList [0])];
+					FoodChoiceOption foodchoiceopt = foodmenu.FoodList [(int) AppDomain.CurrentDomain.GetData (Current.FOOD)].FoodChoiceOptionList [System.Convert.ToInt32 (choice.ChoiceOptionList [0])];
 	
 					ChoiceDialog dialogchoice = new ChoiceDialog (this, Android.Resource.Style.ThemeDialog);
 					dialogchoice.ChoiceOptionList = choice.ChoiceOptionList;

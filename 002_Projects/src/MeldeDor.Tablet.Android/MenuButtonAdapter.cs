@@ -22,7 +22,7 @@ namespace TeldaNor.MeldeDor.Tablet
         public MenuButtonAdapter(Context c)
         {
             context = c;
-            foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData("foodmenu");
+            foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU);
             catfooditems = new ArrayList();
             homeitems = new Dictionary<int, ArrayList>();
             int foodset = (int)AppDomain.CurrentDomain.GetData(Current.FOODSET);

@@ -250,20 +250,20 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects
             foreach (Order order in this.TicketList[ticketid].OrderList.Values)
             {
                 order.DisplayFoodName = order.FoodName;
-                if (order.OrderTypeID == 9)
+                if (order.OrderTypeID == (int)Order.OrderTypeValue.DontMake)
                 {
                     order.DisplayFoodName = order.DisplayFoodName + " <Don't Make>";
                 }
-                else if (this.OrderTypeID == 1)
+                else if (this.OrderTypeID == (int)Order.OrderTypeValue.DineIn)
                 {
-                    if (order.OrderTypeID == 2)
+                    if (order.OrderTypeID == (int)Order.OrderTypeValue.TogoWaiting)
                     {
                         order.DisplayFoodName = order.DisplayFoodName + "  <Togo>";
                     }
                 }
                 else
                 {
-                    if (order.OrderTypeID == 1)
+                    if (order.OrderTypeID == (int)Order.OrderTypeValue.DineIn)
                     {
                         order.DisplayFoodName = order.DisplayFoodName + "  <DineIn>";
                     }

@@ -239,11 +239,11 @@ namespace TeldaNor.MeldeDor.Library.Android.Objects {
                         // Add modifier prices to FoodPrice 
 
                         // Modifiers and Options
-                        if (choice.ChoiceTypeID == 1) {
+                        if (choice.ChoiceTypeID == (int)OrderChoice.OrderChoiceTypeValue.Option) {
                             choiceamount = choiceamount + choice.ChoicePrice;
                         }
                         // Command Modifiers (11=Size)
-                        else if (choice.ChoiceTypeID == 0 && choice.PrefixID == 2) {
+                        else if (choice.ChoiceTypeID == (int)OrderChoice.OrderChoiceTypeValue.Modifier && choice.PrefixID == 2) {
                             choiceamount = choiceamount + choice.ChoicePrice;
                         }
 
