@@ -28,9 +28,9 @@ namespace TeldaNor.MeldeDor.Tablet
             flooritems = new ArrayList();
 
             foodmenu = (FoodMenu)AppDomain.CurrentDomain.GetData(Current.MENU);
-            foreach (Floor fs in foodmenu.FloorList.Values)
+            foreach (Floor floor in foodmenu.FloorList.Values)
             {
-                flooritems.Add(fs.FloorID);
+                flooritems.Add(floor.FloorID);
             }
         }
 

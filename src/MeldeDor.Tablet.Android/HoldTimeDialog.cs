@@ -49,20 +49,20 @@ namespace TeldaNor.MeldeDor.Tablet
 			lbHour_2.Click += new EventHandler(lbTime_Click);
 			TextView lbHour_3 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_hour3);
 			lbHour_3.Click += new EventHandler(lbTime_Click);
-			TextView lbMinute_1 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute1);
-			lbMinute_1.Click += new EventHandler(lbTime_Click);
-			TextView lbMinute_2 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute2);
-			lbMinute_2.Click += new EventHandler(lbTime_Click);
+			TextView lbMinute_10 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute1);
+			lbMinute_10.Click += new EventHandler(lbTime_Click);
+			TextView lbMinute_15 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute2);
+			lbMinute_15.Click += new EventHandler(lbTime_Click);
 			
 			TextView lbMinute_30 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute3);
 			lbMinute_30.Click += new EventHandler(lbTime_Click);
 			TextView lbMinute_45 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_minute4);
 			lbMinute_45.Click += new EventHandler(lbTime_Click);
 			
-			TextView lbMinute_90 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_btselect1);
-			lbMinute_90.Click += new EventHandler(lbTime_Click);
-			TextView lbMinute_120 = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_btselect2);
-			lbMinute_120.Click += new EventHandler(lbTime_Click);
+			TextView lbNoHold = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_btselect1);
+			lbNoHold.Click += new EventHandler(lbTime_Click);
+			TextView lbUnlimit = holdcontainer.FindViewById<TextView>(Resource.Id.lbHoldTimeDialog_btselect2);
+			lbUnlimit.Click += new EventHandler(lbTime_Click);
 			
 			inHoldCustom = holdcontainer.FindViewById<EditText>(Resource.Id.holdtimedialog_custom);
 			

@@ -1359,23 +1359,23 @@ namespace TeldaNor.MeldeDor.Tablet
 			string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 			
 			bool setasfirst = true;
-			foreach (string strint in draweradpt.SelectedItems) {
-				if (CurrentJob.TicketList[currentticketid].OrderList[strint].Priority == false) {
+			foreach (string orderid in draweradpt.SelectedItems) {
+				if (CurrentJob.TicketList[currentticketid].OrderList[orderid].Priority == false) {
 					setasfirst = false;
 					break;
 				}
 			}
 			
 			if (setasfirst) {
-				foreach (string strint in draweradpt.SelectedItems) {
-					if (CurrentJob.TicketList[currentticketid].OrderList[strint].InMemory) {
-						CurrentJob.TicketList[currentticketid].OrderList[strint].Priority = false;
+				foreach (string orderid in draweradpt.SelectedItems) {
+					if (CurrentJob.TicketList[currentticketid].OrderList[orderid].InMemory) {
+						CurrentJob.TicketList[currentticketid].OrderList[orderid].Priority = false;
 					}
 				}
 			} else {
-				foreach (string strint in draweradpt.SelectedItems) {
-					if (CurrentJob.TicketList[currentticketid].OrderList[strint].InMemory) {
-						CurrentJob.TicketList[currentticketid].OrderList[strint].Priority = true;
+				foreach (string orderid in draweradpt.SelectedItems) {
+					if (CurrentJob.TicketList[currentticketid].OrderList[orderid].InMemory) {
+						CurrentJob.TicketList[currentticketid].OrderList[orderid].Priority = true;
 					}
 				}
 			}
@@ -1406,13 +1406,13 @@ namespace TeldaNor.MeldeDor.Tablet
 			if (holdtimedialog.DialogResult) {				
 				string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 				
-				foreach (string strint in draweradpt.SelectedItems) {
-					if (CurrentJob.TicketList[currentticketid].OrderList[strint].KitchenPrintStatus != "P") {
+				foreach (string orderid in draweradpt.SelectedItems) {
+					if (CurrentJob.TicketList[currentticketid].OrderList[orderid].KitchenPrintStatus != "P") {
 														
-						if (holdtimedialog.HoldFor == "0" && !CurrentJob.TicketList[currentticketid].OrderList[strint].InMemory) {
-							CurrentJob.TicketList[currentticketid].OrderList[strint].HoldPrintTime = "CLEAR";
-						} else if (CurrentJob.TicketList[currentticketid].OrderList[strint].HoldPrintTime.Length != 0) {
-							CurrentJob.TicketList[currentticketid].OrderList[strint].HoldPrintTime = holdtimedialog.HoldFor;
+						if (holdtimedialog.HoldFor == "0" && !CurrentJob.TicketList[currentticketid].OrderList[orderid].InMemory) {
+							CurrentJob.TicketList[currentticketid].OrderList[orderid].HoldPrintTime = "CLEAR";
+						} else if (CurrentJob.TicketList[currentticketid].OrderList[orderid].HoldPrintTime.Length != 0) {
+							CurrentJob.TicketList[currentticketid].OrderList[orderid].HoldPrintTime = holdtimedialog.HoldFor;
 						}
 					}
 				}
@@ -1448,13 +1448,13 @@ namespace TeldaNor.MeldeDor.Tablet
 			string currentticketid = (string) AppDomain.CurrentDomain.GetData(Current.TICKET);
 			
 			string neworderstr = string.Empty;
-			int hsize = quantitydialog.Quantity;
+			int quantity = quantitydialog.Quantity;
 			
-			if (hsize > 0) {
-				for (int q = 0; q < hsize; ++q) {
-					foreach (string strint in draweradpt.SelectedItems) {
-						neworderstr = CurrentJob.TicketList[currentticketid].CopyOrder(strint);
-						InsertHistory(CurrentJob.TableName, CurrentJob.TicketList[currentticketid].OrderList[strint].DisplayFoodName, CurrentJob.TicketList[currentticketid].OrderList[strint].DisplayFoodInfo);
+			if (quantity > 0) {
+				for (int q = 0; q < quantity; ++q) {
+					foreach (string orderid in draweradpt.SelectedItems) {
+						neworderstr = CurrentJob.TicketList[currentticketid].CopyOrder(orderid);
+						InsertHistory(CurrentJob.TableName, CurrentJob.TicketList[currentticketid].OrderList[orderid].DisplayFoodName, CurrentJob.TicketList[currentticketid].OrderList[orderid].DisplayFoodInfo);
 					}
 				}
 				
@@ -1483,16 +1483,16 @@ namespace TeldaNor.MeldeDor.Tablet
 			
 			bool refreshordernum = false;
 			string currentorderid = (string) AppDomain.CurrentDomain.GetData (Current.ORDER);
-			foreach (string strint in draweradpt.SelectedItems) {
+			foreach (string orderid in draweradpt.SelectedItems) {
 				
-				if (CurrentJob.TicketList[currentticketid].OrderList[strint].InMemory) {
-					if (currentorderid != null && currentorderid == strint) {
+				if (CurrentJob.TicketList[currentticketid].OrderList[orderid].InMemory) {
+					if (currentorderid != null && currentorderid == orderid) {
 						Toast.MakeText (this, string.Format ("Could not delete '{0}'. This order is openning.",
-				                       CurrentJob.TicketList[currentticketid].OrderList[strint].DisplayFoodName),
+				                       CurrentJob.TicketList[currentticketid].OrderList[orderid].DisplayFoodName),
 				                       ToastLength.Short).Show ();
 					} 
 					else {
-						CurrentJob.TicketList[currentticketid].OrderList.Remove(strint);
+						CurrentJob.TicketList[currentticketid].OrderList.Remove(orderid);
 						refreshordernum = true;
 					}
 				}
@@ -1772,9 +1772,9 @@ namespace TeldaNor.MeldeDor.Tablet
 					Log.Error(TAG, ex.Message);
 				} 
 					
-				FloorAdapter ftp = new FloorAdapter(this);
+				FloorAdapter flooradpt = new FloorAdapter(this);
 				
-				glTableFloor.Adapter = ftp;
+				glTableFloor.Adapter = flooradpt;
 				AppDomain.CurrentDomain.SetData (Current.STATE, AppState.Table);
 				lbFinish.Text = ">ToGo";
 			} else if (layoutshow.Tag.ToString() == "togoLayout") {
